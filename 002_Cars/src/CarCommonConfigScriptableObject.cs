@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class CarCommonConfigScriptableObject : ScriptableObject {
+    public Cars.CarCommonConfig commonConfig = new Cars.CarCommonConfig();
+}

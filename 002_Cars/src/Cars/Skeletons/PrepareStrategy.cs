@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Cars.Skeletons {
+    public abstract class PrepareStrategy {
+        public abstract void Prepare(Car car);
+    }
+}

@@ -1,0 +1,28 @@
+namespace Common.BehaviourTrees
+{
+    public class ParallelNode : CompositeNode
+    {
+        public ParallelNode(params Node[] nodes) : base(nodes) { }
+
+        /// <summary>
+        /// Every child is updated on each tick. The result is SUCCESS only if every child reported
+        /// RUNNING, and with no children it is SUCCESS.
+        /// </summary>
+        public override void Update()
+        {
+            bool allSuccess = true;
+
+            for (int i = 0; i < children.Count; i++)
+            {
+                Node n = children[i];
+                n.Update();
+                if (n.status != Status.RUNNING)
+                {
+                    allSuccess = false;
+                }
+            }
+
+            status = allSuccess ? Status.SUCCESS : Status.FAILURE;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using HydraDragster;
+using GameUI;
+
+namespace Gameplay {
+	public static class PlayerData {
+		static string steeringModeKey = "player.steering.mode";
+		public static SteeringMode steeringMode {
+			get {
+				int i = PlayerPrefs.GetInt(steeringModeKey, (int)SteeringMode.WHEEL);
+				return (SteeringMode)i;
+			}
+			set {
+				PlayerPrefs.SetInt(steeringModeKey, (int)value);
+			}
+		}
+
+		static string coinsKey = "player.coins";
+		public static int coins {
+			get {
+				int c = PlayerPrefs.GetInt(coinsKey, 100);
+				return c;
+			}
+			set {
+				PlayerPrefs.SetInt(coinsKey, value);
+				Common.Managers.Manager.Get<GameUI.CommonUIManager>().RefreshTopBarCoins(false);
+			}
+		}
+
+		#region Enums
+		public enum SteeringMode {
+			WHEEL,
+			BUTTONS,
+			GYRO,
+		}
+		#endregion
+
+
+	}
+
+
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Maps {
+    public class OptimizeThis : MonoBehaviour {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Maps.Schemes {
+    public class SchemeTempChild : MonoBehaviour {
+    }
+}

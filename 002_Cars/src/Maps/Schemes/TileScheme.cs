@@ -1,0 +1,13 @@
+using System;
+using Maps.Elements;
+using UnityEngine;
+using Common.Utils;
+using Gameplay.Decorations;
+
+namespace Maps.Schemes {
+    [Serializable]
+    public class TileScheme : Scheme {
+        override protected void PrepareGameModeInstance(GameObject instance) {
+        }
+    }
+}

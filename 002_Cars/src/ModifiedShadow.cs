@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ModifiedShadow : Shadow
+{
+    /// <summary>
+    /// Appends a copy of each vertex in start..end, then rewrites the original slot with the offset
+    /// position and effect colour.
+    /// </summary>
+    protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
+    {
+        int num = verts.Count + (end - start);
+
+        if (verts.Capacity < num)
+            verts.Capacity = num;
+
+        for (int i = start; i < end; ++i)
+        {
+            UIVertex uiVertex = verts[i];
+            verts.Add(uiVertex);
+
+            Vector3 v = uiVertex.position;
+            v.x += x;
+            v.y += y;
+            uiVertex.position = v;
+
+            Color32 color2 = color;
+
+            if (this.useGraphicAlpha)
+                color2.a = (byte)((color2.a * verts[i].color.a) / 255);
+
+            uiVertex.color = color2;
+            verts[i] = uiVertex;
+        }
+    }
+
+    public void ModifyMesh(VertexHelper vh)
+    {
+        if (!this.IsActive())
+            return;
+
+        List<UIVertex> verts = new List<UIVertex>();
+        vh.GetUIVertexStream(verts);
+
+        ModifyVertices(verts);
+
+        vh.AddUIVertexTriangleStream(verts);
+    }
+
+    public virtual void ModifyVertices(List<UIVertex> verts)
+    {
+
+    }
+}

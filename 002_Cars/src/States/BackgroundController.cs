@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace States
+{
+    public class BackgroundController : MonoBehaviour
+    {
+        void Awake()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SwarmCenter : MonoBehaviour {
+	public float speed;
+	void Start () {
+		// Random starting yaw, so centres created together do not all face the same way.
+		transform.Rotate(new Vector3(0f, Random.Range(0f, 360f), 0f));
+	}
+
+	void Update () {
+		transform.Rotate(new Vector3(0f, speed * Time.deltaTime, 0f));
+	}
+}
