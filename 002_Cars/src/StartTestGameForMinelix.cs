@@ -18,7 +18,7 @@ public class StartTestGameForMinelix : MonoBehaviour
 		loadMainSceneAdditively.onLoaded += () =>
 		{
 			startTestGame.gameObject.SetActive(true);
-			WeatherType weatherType = startTestGame.GetComponent<LevelConfigBehaviour>().weatherType;
+			WeatherManager.WeatherType weatherType = startTestGame.GetComponent<LevelConfigBehaviour>().weatherType;
 			// The weather must be set before currentWeatherInfo is read below.
 			Common.Managers.Manager.Get<WeatherManager>().SetWeather(weatherType);
 			bool hasHalosAndLights = Common.Managers.Manager.Get<WeatherManager>().currentWeatherInfo.hasHalosAndLights;

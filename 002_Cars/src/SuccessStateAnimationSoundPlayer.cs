@@ -27,13 +27,13 @@ public class SuccessStateAnimationSoundPlayer : AnimationSoundPlayer
         else if (gottenStars == 2)
         {
             AnimationEvent evt = new AnimationEvent();
-            evt.objectReferenceParameter = Manager.Get<ClipsManager>().GetClipFor(GameSound.SUCCESS_1STAR);
+            evt.objectReferenceParameter = Manager.Get<ClipsManager>().GetClipFor(GameSound.SUCCESS_2STAR);
             Play(evt);
         }
         else if (gottenStars == 3)
         {
             AnimationEvent evt = new AnimationEvent();
-            evt.objectReferenceParameter = Manager.Get<ClipsManager>().GetClipFor(GameSound.SUCCESS_1STAR);
+            evt.objectReferenceParameter = Manager.Get<ClipsManager>().GetClipFor(GameSound.SUCCESS_3STAR);
             Play(evt);
         }
     }

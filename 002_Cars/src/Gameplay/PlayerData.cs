@@ -1,5 +1,4 @@
 using UnityEngine;
-using HydraDragster;
 using GameUI;
 
 namespace Gameplay {

@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameUI;
-using GameUI.Tutorial;
 using Gameplay;
-using Utils;
 using Common.Managers;
-using Common.Managers.Analytics;
 using Maps;
 using Cars;
 using Common.Managers.States;

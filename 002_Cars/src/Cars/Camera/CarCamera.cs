@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameUI;
-using GameUI.DragAndDropWorld;
 
 
 namespace Cars.Camera {

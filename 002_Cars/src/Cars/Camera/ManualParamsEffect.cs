@@ -1,6 +1,5 @@
 using System;
 using GameUI;
-using GameUI.DragAndDropWorld;
 using Common.Utils;
 using UnityEngine;
 

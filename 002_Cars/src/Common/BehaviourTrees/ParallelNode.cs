@@ -6,7 +6,7 @@ namespace Common.BehaviourTrees
 
         /// <summary>
         /// Every child is updated on each tick. The result is SUCCESS only if every child reported
-        /// RUNNING, and with no children it is SUCCESS.
+        /// SUCCESS, and with no children it is SUCCESS.
         /// </summary>
         public override void Update()
         {
@@ -16,7 +16,7 @@ namespace Common.BehaviourTrees
             {
                 Node n = children[i];
                 n.Update();
-                if (n.status != Status.RUNNING)
+                if (n.status != Status.SUCCESS)
                 {
                     allSuccess = false;
                 }

@@ -41,11 +41,11 @@ namespace Common.Waterfall
         {
             if (mode == Mode.SHOW_INTERSTITIALS_INSTEAD_OF_REWARDED)
             {
-                // In this mode, closing the interstitial (HIDDEN) counts as a fully watched
+                // In this mode, closing the interstitial (HIDE) counts as a fully watched
                 // reward.
                 heyzapManager.ShowInterstitialAd(adTag, (HeyzapManagerV2.InterstitialAdCallbackType callback) =>
                 {
-                    if (callback == HeyzapManagerV2.InterstitialAdCallbackType.HIDDEN)
+                    if (callback == HeyzapManagerV2.InterstitialAdCallbackType.HIDE)
                         onShowRewardedAdCompleted(true);
                     else if (callback == HeyzapManagerV2.InterstitialAdCallbackType.FAILED)
                         onShowAdFailed();

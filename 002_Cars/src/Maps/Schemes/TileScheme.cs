@@ -2,7 +2,6 @@ using System;
 using Maps.Elements;
 using UnityEngine;
 using Common.Utils;
-using Gameplay.Decorations;
 
 namespace Maps.Schemes {
     [Serializable]

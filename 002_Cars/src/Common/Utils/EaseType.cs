@@ -1,0 +1,14 @@
+namespace Common.Utils
+{
+	/// <summary>
+	/// The curves Easing.Ease knows; Linear is the default of an unset field.
+	/// </summary>
+	public enum EaseType
+	{
+		Linear,
+		InQuad,
+		OutQuad,
+		InOutQuad,
+		OutBack
+	}
+}

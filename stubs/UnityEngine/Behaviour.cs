@@ -1,0 +1,45 @@
+// Stand-in for the Unity engine: Behaviour (enabled flag) and MonoBehaviour (scripts, messages, coroutines).
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class Behaviour : Component
+	{
+		bool enabledSelf = true;
+
+		public bool enabled
+		{
+			get { Check(); return enabledSelf; }
+			set
+			{
+				Check();
+				if (enabledSelf == value)
+					return;
+				enabledSelf = value;
+				if (this is MonoBehaviour mb && mb.awoken && go.activeInHierarchy)
+					Runtime.Send(mb, value ? "OnEnable" : "OnDisable");
+			}
+		}
+
+		public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (!gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			return Runtime.StartCoroutine(this, routine);
+		}
+
+		public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, routine); }
+
+		public void StopAllCoroutines() { Runtime.StopCoroutines(this, null); }
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for the Unity engine: UnityEngine.Events (UnityAction delegates and UnityEvent listener lists).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	// Listeners added at run time; Invoke calls those present when it starts, in the order added.
+	public abstract class UnityEventBase
+	{
+		readonly List<Delegate> listeners = new List<Delegate>();
+
+		protected void Add(Delegate call) { listeners.Add(call); }
+
+		protected void Remove(Delegate call) { listeners.Remove(call); }
+
+		protected Delegate[] Calls() { return listeners.ToArray(); }
+
+		public void RemoveAllListeners() { listeners.Clear(); }
+	}
+
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { Add(call); }
+
+		public void RemoveListener(UnityAction call) { Remove(call); }
+
+		public void Invoke()
+		{
+			foreach (Delegate call in Calls())
+				((UnityAction)call)();
+		}
+	}
+
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { Add(call); }
+
+		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (Delegate call in Calls())
+				((UnityAction<T0>)call)(arg0);
+		}
+	}
+}

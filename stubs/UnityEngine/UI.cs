@@ -1,0 +1,275 @@
+// Stand-in for the Unity engine: UnityEngine.UI (graphics, widgets that fire their events as Unity's, layout values, mesh effects).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	public struct UIVertex
+	{
+		public Vector3 position;
+		public Color32 color;
+	}
+
+	[Serializable]
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		public virtual Color color { get; set; } = Color.white;
+
+		// Nothing is drawn, so there is no mesh to rebuild.
+		public virtual void SetVerticesDirty() { }
+	}
+
+	public abstract class MaskableGraphic : Graphic { }
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite { get; set; }
+	}
+
+	public class Text : MaskableGraphic
+	{
+		string m_Text = "";
+
+		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable { get; set; } = true;
+
+		public virtual bool IsInteractable() { return interactable; }
+	}
+
+	public class Button : Selectable, IPointerClickHandler
+	{
+		[Serializable]
+		public class ButtonClickedEvent : UnityEvent { }
+
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable())
+				onClick.Invoke();
+		}
+	}
+
+	public class Toggle : Selectable, IPointerClickHandler
+	{
+		[Serializable]
+		public class ToggleEvent : UnityEvent<bool> { }
+
+		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+		ToggleGroup m_Group;
+		bool m_IsOn;
+
+		// Joining a group while on switches the group's other toggles off.
+		public ToggleGroup group
+		{
+			get { return m_Group; }
+			set
+			{
+				bool changed = m_Group != value;
+				m_Group = value;
+				if (changed && value != null && m_IsOn && IsActive())
+					value.NotifyToggleOn(this);
+			}
+		}
+
+		// A change fires onValueChanged; in a group that allows no switch-off the last toggle on stays on.
+		public bool isOn
+		{
+			get { return m_IsOn; }
+			set
+			{
+				if (m_IsOn == value)
+					return;
+				m_IsOn = value;
+				if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+				{
+					m_IsOn = true;
+					m_Group.NotifyToggleOn(this);
+				}
+				onValueChanged.Invoke(m_IsOn);
+			}
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (IsActive() && IsInteractable())
+				isOn = !isOn;
+		}
+	}
+
+	// Its toggles are the active ones whose group it is; it keeps at most one of them on.
+	public class ToggleGroup : UIBehaviour
+	{
+		public bool allowSwitchOff { get; set; }
+
+		List<Toggle> Toggles() { return new List<Toggle>(Array.FindAll(FindObjectsOfType<Toggle>(), t => t.group == this && t.IsActive())); }
+
+		public void NotifyToggleOn(Toggle toggle)
+		{
+			List<Toggle> toggles = Toggles();
+			if (toggle == null || !toggles.Contains(toggle))
+				throw new ArgumentException("Toggle " + toggle + " is not part of ToggleGroup " + this);
+			foreach (Toggle t in toggles)
+				if (t != toggle)
+					t.isOn = false;
+		}
+
+		public bool AnyTogglesOn() { return Toggles().Exists(t => t.isOn); }
+	}
+
+	public class Slider : Selectable
+	{
+		[Serializable]
+		public class SliderEvent : UnityEvent<float> { }
+
+		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+		float m_MinValue;
+		float m_MaxValue = 1;
+		bool m_WholeNumbers;
+		float m_Value;
+
+		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
+
+		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
+
+		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
+
+		// Clamped to minValue..maxValue (rounded when wholeNumbers); a change fires onValueChanged.
+		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
+
+		void Set(float input)
+		{
+			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+			if (m_WholeNumbers)
+				v = Mathf.Round(v);
+			if (m_Value == v)
+				return;
+			m_Value = v;
+			onValueChanged.Invoke(v);
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		string m_Text = "";
+
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+	}
+
+	public class Dropdown : Selectable
+	{
+		public int value { get; set; }
+	}
+
+	public class ScrollRect : UIBehaviour
+	{
+		float m_VerticalNormalizedPosition = 1;
+
+		// Nothing is laid out, so the position is the one last set (1 is the top).
+		public float verticalNormalizedPosition { get { return m_VerticalNormalizedPosition; } set { m_VerticalNormalizedPosition = Mathf.Clamp01(value); } }
+	}
+
+	// Layout components keep their settings; nothing is laid out.
+	public abstract class LayoutGroup : UIBehaviour
+	{
+		public RectOffset padding { get; set; } = new RectOffset();
+	}
+
+	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	{
+		public float spacing { get; set; }
+	}
+
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+	public class GridLayoutGroup : LayoutGroup { }
+
+	public class LayoutElement : UIBehaviour
+	{
+		public virtual float minHeight { get; set; } = -1;
+	}
+
+	// The vertices of a graphic's mesh: a list of UIVertex and the triangles over it.
+	public class VertexHelper
+	{
+		readonly List<UIVertex> m_Verts = new List<UIVertex>();
+		readonly List<int> m_Indices = new List<int>();
+
+		public int currentVertCount { get { return m_Verts.Count; } }
+
+		public void Clear()
+		{
+			m_Verts.Clear();
+			m_Indices.Clear();
+		}
+
+		// Four corners in order; two triangles 0-1-2 and 2-3-0.
+		public void AddUIVertexQuad(UIVertex[] verts)
+		{
+			int start = m_Verts.Count;
+			m_Verts.AddRange(verts);
+			m_Indices.AddRange(new[] { start, start + 1, start + 2, start + 2, start + 3, start });
+		}
+
+		// Three vertices per triangle; as Unity's, the stream replaces the helper's content.
+		public void AddUIVertexTriangleStream(List<UIVertex> verts)
+		{
+			Clear();
+			m_Verts.AddRange(verts);
+			for (int i = 0; i < verts.Count; i++)
+				m_Indices.Add(i);
+		}
+
+		// Three vertices per triangle, in triangle order.
+		public void GetUIVertexStream(List<UIVertex> stream)
+		{
+			stream.Clear();
+			foreach (int i in m_Indices)
+				stream.Add(m_Verts[i]);
+		}
+	}
+
+	public abstract class BaseMeshEffect : UIBehaviour
+	{
+		Graphic m_Graphic;
+
+		protected Graphic graphic
+		{
+			get
+			{
+				if (m_Graphic == null)
+					m_Graphic = GetComponent<Graphic>();
+				return m_Graphic;
+			}
+		}
+	}
+
+	public class Shadow : BaseMeshEffect
+	{
+		Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
+		Vector2 m_EffectDistance = new Vector2(1f, -1f);
+		bool m_UseGraphicAlpha = true;
+
+		public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; if (graphic != null) graphic.SetVerticesDirty(); } }
+
+		public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; if (graphic != null) graphic.SetVerticesDirty(); } }
+
+		public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } set { m_UseGraphicAlpha = value; if (graphic != null) graphic.SetVerticesDirty(); } }
+	}
+}
