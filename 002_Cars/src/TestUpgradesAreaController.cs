@@ -93,12 +93,12 @@ public class TestUpgradesAreaController : MonoBehaviour
     void OnClickApplyButton()
     {
         UpgradesConfig upgrades = new UpgradesConfig();
-        int levelVisual = (int)(visualSlider.value * 7);
+        int levelVisual = (int)(visualSlider.value * 3);
         // Every visual category gets the same level.
         upgrades.visualSpeed = levelVisual;
         upgrades.visualControlability = levelVisual;
         upgrades.visualDurability = levelVisual;
-        upgrades.visualDurability = levelVisual;
+        upgrades.visualBrakes = levelVisual;
         upgrades.speed = (int)(speedSlider.value * 7);
         upgrades.controlability = (int)(controlabilitySlider.value * 7);
         upgrades.brakes = (int)(handlingSlider.value * 7);

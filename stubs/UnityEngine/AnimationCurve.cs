@@ -15,10 +15,10 @@ namespace UnityEngine
 			this.outTangent = outTangent;
 		}
 
-		public float time { get; set; }
-		public float value { get; set; }
-		public float inTangent { get; set; }
-		public float outTangent { get; set; }
+		public float time { get; }
+		public float value { get; }
+		public float inTangent { get; }
+		public float outTangent { get; }
 	}
 
 	[Serializable]

@@ -46,7 +46,6 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
-		public bool mute { get; set; }
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
 		float Position { get { return playing ? startPosition + (Time.realtimeSinceStartup - startTime) * pitch : startPosition; } }

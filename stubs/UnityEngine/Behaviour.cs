@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public class Behaviour : Component
 	{
-		bool enabledSelf = true;
+		internal bool enabledSelf = true;
 
 		public bool enabled
 		{

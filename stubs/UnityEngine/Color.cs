@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Color (float channels) and Color32 (byte channels).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -49,11 +48,6 @@ namespace UnityEngine
 		public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
 		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
 		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	[Serializable]

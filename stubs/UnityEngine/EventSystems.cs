@@ -1,13 +1,9 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems (event system, pointer event data, handler interfaces).
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler { }
+	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
 	public abstract class UIBehaviour : MonoBehaviour
 	{
@@ -28,14 +24,9 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public PointerEventData(EventSystem eventSystem) { }
 
 		// The finger (or -1 for the left mouse button) that raised the event.
 		public int pointerId { get; set; }

@@ -14,18 +14,12 @@ namespace UnityEngine.Events
 
 		protected void Add(Delegate call) { listeners.Add(call); }
 
-		protected void Remove(Delegate call) { listeners.Remove(call); }
-
 		protected Delegate[] Calls() { return listeners.ToArray(); }
-
-		public void RemoveAllListeners() { listeners.Clear(); }
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-
-		public void RemoveListener(UnityAction call) { Remove(call); }
 
 		public void Invoke()
 		{
@@ -37,8 +31,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{

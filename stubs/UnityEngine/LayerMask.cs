@@ -16,9 +16,7 @@ namespace UnityEngine
 			"Car", "Player Car",
 		};
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public int value { get { return m_Mask; } }
 
 		public static implicit operator LayerMask(int mask)
 		{

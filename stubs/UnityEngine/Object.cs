@@ -174,6 +174,8 @@ namespace UnityEngine
 				if (!(c is Transform))
 				{
 					Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+					if (c is Behaviour b)
+						((Behaviour)copy).enabledSelf = b.enabledSelf;
 					go.Attach(copy);
 					map[c] = copy;
 				}

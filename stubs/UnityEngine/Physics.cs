@@ -71,7 +71,8 @@ namespace UnityEngine
 			acceleration = velocityChange = angularAcceleration = angularVelocityChange = Vector3.zero;
 
 			Transform t = transform;
-			t.position += velocity * dt;
+			if (velocity.sqrMagnitude > 0f)
+				t.position += velocity * dt;
 			float speed = w.magnitude;
 			if (speed > 0f)
 				t.rotation = Quaternion.AngleAxis(speed * dt * Mathf.Rad2Deg, w) * t.rotation;

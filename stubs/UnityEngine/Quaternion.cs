@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
 	[Serializable]
-	public struct Quaternion : IEquatable<Quaternion>
+	public struct Quaternion
 	{
 		public float x;
 		public float y;
@@ -66,7 +66,6 @@ namespace UnityEngine
 				}
 				return new Vector3(MakePositive(ex), MakePositive(ey), MakePositive(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float MakePositive(double radians)
@@ -90,12 +89,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The rotation whose forward is along forward and whose up is as close to upwards as it can
-		/// be. A zero forward gives identity; an upwards parallel to forward gives the shortest turn
+		/// The rotation whose forward is along forward and whose up is as close to world up as it can
+		/// be. A zero forward gives identity; a forward straight up or down gives the shortest turn
 		/// from Vector3.forward.
 		/// </summary>
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		public static Quaternion LookRotation(Vector3 forward)
 		{
+			Vector3 upwards = Vector3.up;
 			Vector3 f = forward.normalized;
 			if (f.sqrMagnitude < 1E-10f)
 				return identity;
@@ -106,8 +106,6 @@ namespace UnityEngine
 			Vector3 u = Vector3.Cross(f, r);
 			return FromAxes(r, u, f);
 		}
-
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
@@ -190,13 +188,5 @@ namespace UnityEngine
 				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
-
-		// Unity's equality: the two rotations are the same to within a dot of 1e-6.
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-		public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 	}
 }

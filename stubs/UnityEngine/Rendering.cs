@@ -40,9 +40,9 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { return Get<Texture>("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return Get<Vector2>("_MainTex_ST"); } set { properties["_MainTex_ST"] = value; } }
 
 		T Get<T>(string name) { return properties.TryGetValue(name, out object v) ? (T)v : default(T); }
 
@@ -59,12 +59,6 @@ namespace UnityEngine
 		public int GetInt(string name) { return (int)Get<float>(name); }
 
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
-
-		public Texture GetTexture(string name) { return Get<Texture>(name); }
-
-		public void SetTextureOffset(string name, Vector2 value) { properties[name + "_ST"] = value; }
-
-		public Vector2 GetTextureOffset(string name) { return Get<Vector2>(name + "_ST"); }
 	}
 
 	public class Texture : Object
@@ -76,6 +70,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		readonly Color[] pixels;
+		readonly int width, height;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false) { }
 
@@ -86,10 +81,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 			name = "";
 		}
-
-		public int width { get; }
-
-		public int height { get; }
 
 		public void SetPixel(int x, int y, Color color)
 		{
@@ -191,6 +182,20 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 
+		// Seen by an enabled camera: nothing is drawn, so only the renderer's position counts.
+		public bool isVisible
+		{
+			get
+			{
+				if (!enabled || !gameObject.activeInHierarchy)
+					return false;
+				foreach (Camera c in FindObjectsOfType<Camera>())
+					if (c.enabled && c.Sees(transform.position))
+						return true;
+				return false;
+			}
+		}
+
 		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 
 		public bool receiveShadows { get; set; } = true;
@@ -233,6 +238,19 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
+		// Unity's default planes, and a landscape phone screen.
+		const float NearClip = 0.3f, FarClip = 1000f, Aspect = 16f / 9f;
+
+		public float fieldOfView { get; set; } = 60f;
+
+		// Inside the view: between the planes and within the vertical field of view and the screen's width.
+		internal bool Sees(Vector3 point)
+		{
+			Vector3 p = transform.InverseTransformPoint(point);
+			float half = p.z * (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return p.z > NearClip && p.z < FarClip && Mathf.Abs(p.y) <= half && Mathf.Abs(p.x) <= half * Aspect;
+		}
+
 		// The first enabled camera tagged "MainCamera" on an active object.
 		public static Camera main
 		{
@@ -244,6 +262,11 @@ namespace UnityEngine
 				return null;
 			}
 		}
+	}
+
+	public class Skybox : Behaviour
+	{
+		public Material material { get; set; }
 	}
 
 	public class Light : Behaviour

@@ -21,6 +21,8 @@ namespace UnityEngine.SocialPlatforms
 		ILocalUser localUser { get; }
 
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
+
+		void ReportScore(long score, string board, Action<bool> callback);
 	}
 
 	// The platform Social starts with where no store service is present: its user cannot sign in and nothing is reported.
@@ -36,6 +38,8 @@ namespace UnityEngine.SocialPlatforms
 		public ILocalUser localUser { get; } = new LocalUser();
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(false); }
+
+		public void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(false); }
 	}
 }
 
@@ -54,6 +58,8 @@ namespace UnityEngine
 		public static ILocalUser localUser { get { return Active.localUser; } }
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
+
+		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
 	}
 
 	public static partial class StandIn

@@ -15,7 +15,7 @@ namespace UnityEngine
 	[Serializable]
 	public class RectOffset
 	{
-		public int left, right, top, bottom;
+		public int top;
 	}
 }
 
@@ -23,48 +23,46 @@ namespace UnityEngine.UI
 {
 	public abstract class Graphic : UIBehaviour
 	{
-		public virtual Color color { get; set; } = Color.white;
+		public Color color { get; set; } = Color.white;
 
 		// Nothing is drawn, so there is no mesh to rebuild.
-		public virtual void SetVerticesDirty() { }
+		public void SetVerticesDirty() { }
 	}
 
-	public abstract class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public Sprite sprite { get; set; }
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		string m_Text = "";
 
-		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 	}
 
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
 
-		public virtual bool IsInteractable() { return interactable; }
+		public bool IsInteractable() { return interactable; }
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
-		public virtual void OnPointerClick(PointerEventData eventData)
+		public void OnPointerClick(PointerEventData eventData)
 		{
 			if (IsActive() && IsInteractable())
 				onClick.Invoke();
 		}
 	}
 
-	public class Toggle : Selectable, IPointerClickHandler
+	public class Toggle : Selectable
 	{
 		[Serializable]
 		public class ToggleEvent : UnityEvent<bool> { }
@@ -87,7 +85,7 @@ namespace UnityEngine.UI
 			}
 		}
 
-		// A change fires onValueChanged; in a group that allows no switch-off the last toggle on stays on.
+		// A change fires onValueChanged; in a group the last toggle on stays on.
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -96,7 +94,7 @@ namespace UnityEngine.UI
 				if (m_IsOn == value)
 					return;
 				m_IsOn = value;
-				if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+				if (m_Group != null && IsActive() && (m_IsOn || !m_Group.AnyTogglesOn()))
 				{
 					m_IsOn = true;
 					m_Group.NotifyToggleOn(this);
@@ -105,18 +103,16 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public virtual void OnPointerClick(PointerEventData eventData)
+		public void OnPointerClick(PointerEventData eventData)
 		{
 			if (IsActive() && IsInteractable())
 				isOn = !isOn;
 		}
 	}
 
-	// Its toggles are the active ones whose group it is; it keeps at most one of them on.
+	// Its toggles are the active ones whose group it is; it keeps one of them on.
 	public class ToggleGroup : UIBehaviour
 	{
-		public bool allowSwitchOff { get; set; }
-
 		List<Toggle> Toggles() { return new List<Toggle>(Array.FindAll(FindObjectsOfType<Toggle>(), t => t.group == this && t.IsActive())); }
 
 		public void NotifyToggleOn(Toggle toggle)
@@ -129,7 +125,7 @@ namespace UnityEngine.UI
 					t.isOn = false;
 		}
 
-		public bool AnyTogglesOn() { return Toggles().Exists(t => t.isOn); }
+		internal bool AnyTogglesOn() { return Toggles().Exists(t => t.isOn); }
 	}
 
 	public class Slider : Selectable
@@ -139,29 +135,20 @@ namespace UnityEngine.UI
 
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-		float m_MinValue;
-		float m_MaxValue = 1;
-		bool m_WholeNumbers;
 		float m_Value;
 
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
-
-		// Clamped to minValue..maxValue (rounded when wholeNumbers); a change fires onValueChanged.
-		public virtual float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
-
-		void Set(float input)
+		// Clamped to Unity's default range 0..1; a change fires onValueChanged.
+		public float value
 		{
-			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers)
-				v = Mathf.Round(v);
-			if (m_Value == v)
-				return;
-			m_Value = v;
-			onValueChanged.Invoke(v);
+			get { return m_Value; }
+			set
+			{
+				float v = Mathf.Clamp01(value);
+				if (m_Value == v)
+					return;
+				m_Value = v;
+				onValueChanged.Invoke(v);
+			}
 		}
 	}
 
@@ -191,18 +178,16 @@ namespace UnityEngine.UI
 		public RectOffset padding { get; set; } = new RectOffset();
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	public class VerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing { get; set; }
 	}
-
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class GridLayoutGroup : LayoutGroup { }
 
 	public class LayoutElement : UIBehaviour
 	{
-		public virtual float minHeight { get; set; } = -1;
+		public float minHeight { get; set; } = -1;
 	}
 
 	// The vertices of a graphic's mesh: a list of UIVertex and the triangles over it.
@@ -211,26 +196,11 @@ namespace UnityEngine.UI
 		readonly List<UIVertex> m_Verts = new List<UIVertex>();
 		readonly List<int> m_Indices = new List<int>();
 
-		public int currentVertCount { get { return m_Verts.Count; } }
-
-		public void Clear()
-		{
-			m_Verts.Clear();
-			m_Indices.Clear();
-		}
-
-		// Four corners in order; two triangles 0-1-2 and 2-3-0.
-		public void AddUIVertexQuad(UIVertex[] verts)
-		{
-			int start = m_Verts.Count;
-			m_Verts.AddRange(verts);
-			m_Indices.AddRange(new[] { start, start + 1, start + 2, start + 2, start + 3, start });
-		}
-
 		// Three vertices per triangle; as Unity's, the stream replaces the helper's content.
 		public void AddUIVertexTriangleStream(List<UIVertex> verts)
 		{
-			Clear();
+			m_Verts.Clear();
+			m_Indices.Clear();
 			m_Verts.AddRange(verts);
 			for (int i = 0; i < verts.Count; i++)
 				m_Indices.Add(i);

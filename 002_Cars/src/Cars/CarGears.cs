@@ -14,6 +14,7 @@ namespace Cars
 
         private void FixedUpdate()
         {
+            ShiftGears();
         }
 
         private void ShiftGears()

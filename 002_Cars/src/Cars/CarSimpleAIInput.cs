@@ -118,7 +118,7 @@ namespace Cars
                 this.enabled = false;
                 if (simplifiedPhysicsParentGO != null)
                 {
-                    simplifiedPhysicsParentGO.SetActive(true);
+                    simplifiedPhysicsParentGO.SetActive(false);
                 }
                 car.body.angularDrag = baseAngularDrag;
 

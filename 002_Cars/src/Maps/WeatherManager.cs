@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Cars.Camera;
 using Common.Managers;
 using UnityEngine;
 

@@ -87,7 +87,7 @@ namespace States {
 			ModelManager modelManager = Manager.Get<ModelManager>();
 			int curLevelNo = Manager.Get<LevelsManager>().currentChoosedLevelNo;
 			
-			if (modelManager.NeedsToShowPopupAfterLevelSuccess("didyouknow", curLevelNo)) {
+			if (modelManager.NeedsToShowPopupAfterLevelFailure("didyouknow", curLevelNo)) {
 				stateMachineManager.PushState<DidYouKnowPopupState>(null);
 				
 			} else if (modelManager.NeedsToShowPopupAfterLevelFailure("isyourcarslow", curLevelNo)) {

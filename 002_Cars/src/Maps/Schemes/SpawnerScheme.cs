@@ -29,6 +29,17 @@ namespace Maps.Schemes {
             carSpawner.startStopped = this.startStopped;
             carSpawner.startingDamages = this.startingDamages;
             carSpawner.skeletonToSpawn = this.skeletonToSpawn;
+            // The spawner copies prepared traffic cars, kept under an inactive holder.
+            GameObject preparedCars = new GameObject("PreparedCars");
+            preparedCars.SetActive(false);
+            preparedCars.transform.SetParent(instance.transform, false);
+            for (int i = 0; i < MAX_PREPARED_CARS; i++) {
+                Skeleton skeleton = GameObject.Instantiate(this.skeletonToSpawn.gameObject).GetComponent<Skeleton>();
+                skeleton.visualisationPrefab = VisualisationsLoader.GetRandomVisualisation(this.sizeToSpawn);
+                skeleton.Prepare(new PrepareTrafficNPCCar());
+                skeleton.transform.SetParent(preparedCars.transform, false);
+                carSpawner.carsToSpawn.Add(skeleton.GetComponentInChildren<Cars.Car>(true));
+            }
             base.PrepareGameModeInstance(instance);
         }
     }

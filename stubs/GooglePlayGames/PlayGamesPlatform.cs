@@ -1,0 +1,99 @@
+// Stand-in for the Play Games plugin: the social platform Social.Active points at once activated.
+// It holds no leaderboards; reported progress and scores and shown leaderboards print `social: ` lines.
+using System;
+using System.Globalization;
+using GooglePlayGames.BasicApi;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace GooglePlayGames
+{
+	public class PlayGamesPlatform : ISocialPlatform
+	{
+		private static PlayGamesPlatform sInstance;
+
+		private readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
+
+		public static bool DebugLogEnabled { get; set; }
+
+		public static PlayGamesPlatform Instance
+		{
+			get
+			{
+				if (sInstance == null)
+					InitializeInstance(new PlayGamesClientConfiguration.Builder().Build());
+				return sInstance;
+			}
+		}
+
+		// The stand-in has no client options to apply; the first configuration makes the instance.
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
+		{
+			if (sInstance == null)
+				sInstance = new PlayGamesPlatform();
+		}
+
+		public static PlayGamesPlatform Activate()
+		{
+			Social.Active = Instance;
+			DebugLog("activated");
+			return Instance;
+		}
+
+		public ILocalUser localUser
+		{
+			get { return user; }
+		}
+
+		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount,
+			LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
+		{
+			DebugLog("no leaderboard " + leaderboardId);
+			callback(new LeaderboardScoreData(null));
+		}
+
+		public void ShowLeaderboardUI()
+		{
+			StandIn.Print("social: leaderboard all");
+		}
+
+		public void ShowLeaderboardUI(string leaderboardId)
+		{
+			StandIn.Print("social: leaderboard " + leaderboardId);
+		}
+
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			StandIn.Print("social: progress " + achievementID + " " + progress.ToString(CultureInfo.InvariantCulture));
+			if (callback != null)
+				callback(true);
+		}
+
+		public void ReportScore(long score, string board, Action<bool> callback)
+		{
+			StandIn.Print("social: score " + board + " " + score);
+			if (callback != null)
+				callback(true);
+		}
+
+		private static void DebugLog(string message)
+		{
+			if (DebugLogEnabled)
+				Debug.Log("PlayGames: " + message);
+		}
+	}
+
+	// The player signed in to Play Games: Authenticate always succeeds here.
+	public class PlayGamesLocalUser : ILocalUser
+	{
+		public bool authenticated { get; private set; }
+
+		public void Authenticate(Action<bool> callback)
+		{
+			authenticated = true;
+			StandIn.Print("social: signed in");
+			if (callback != null)
+				callback(true);
+		}
+	}
+}
