@@ -48,7 +48,7 @@ public class UpgradeItemController : MonoBehaviour
         // The shop id takes the car number one above choosenCarIndex; index 0 gives car 1.
         this.currentCarIndex = this.carManager.choosenCarIndex + 1;
 
-        Text priceText = this.priceFrame.GetComponentInChildren<Text> ();
+        Text priceText = this.priceFrame.GetComponentInChildren<Text> (true);
         priceText.text = Common.Managers.Manager.Get<Gameplay.ShopManager> ().GetPrice (Gameplay.ShopItems.GetIdForUpgrade (this.currentCarIndex, this.currentUpgradeType.ToString (), this.upgradeLevelNo)).ToString ();
     }
 

@@ -29,7 +29,8 @@ namespace Heyzap
 		public string Position;
 	}
 
-	// One full-screen ad kind: available once fetched, used up by a show.
+	// One full-screen ad kind: available once fetched, used up by a show; as the SDK does, the next
+	// one is fetched once the shown one is hidden.
 	internal class HZFullScreenAd
 	{
 		private readonly string kind;
@@ -63,6 +64,7 @@ namespace Heyzap
 			available = false;
 			foreach (string state in states)
 				Event(state, tag);
+			Fetch();
 		}
 
 		public void Event(string state, string tag)

@@ -7,17 +7,17 @@ namespace UnityEngine.EventSystems
 
 	public abstract class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() { return isActiveAndEnabled; }
+		public bool IsActive() { return isActiveAndEnabled; }
 	}
 
 	// The scene's event system: the last one enabled is current.
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get; set; }
+		public static EventSystem current { get; private set; }
 
-		protected virtual void OnEnable() { current = this; }
+		void OnEnable() { current = this; }
 
-		protected virtual void OnDisable()
+		void OnDisable()
 		{
 			if (current == this)
 				current = null;

@@ -6,8 +6,6 @@ namespace UnityEngine
 		// A system plays from the start, as with Unity's default Play On Awake.
 		bool stopped;
 
-		public bool isPlaying { get { return !stopped; } }
-
 		public bool isStopped { get { return stopped; } }
 
 		public Color startColor { get; set; } = Color.white;

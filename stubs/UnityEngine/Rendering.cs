@@ -38,7 +38,7 @@ namespace UnityEngine
 			properties = new Dictionary<string, object>(source.properties);
 		}
 
-		public Shader shader { get; set; }
+		public Shader shader { get; }
 
 		public Texture mainTexture { get { return Get<Texture>("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
