@@ -39,6 +39,7 @@ namespace Maps {
                 foreach (TargetPlaceController target in targets) {
                     target.gameObject.SetActive(false);
                 }
+                anyLevelLoaded = false;
             }
         }
 

@@ -53,6 +53,7 @@ namespace Maps
             // To init weather in scene properly application must be in playmode, so this has to be done here
             // instead of in constructor or OnValidate
             PrepareWeathersDictionary();
+            SetWeather(WeatherType.DAY);
         }
 
         void OnValidate()
