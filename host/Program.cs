@@ -86,7 +86,7 @@ namespace Host
 
 		static string Rest(string[] a, int from) { return string.Join(" ", a, from, a.Length - from); }
 
-		static void Run(string[] a)
+		public static void Run(string[] a)
 		{
 			switch (a[0])
 			{
