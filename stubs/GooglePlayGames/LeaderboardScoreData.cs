@@ -6,7 +6,7 @@ namespace GooglePlayGames.BasicApi
 	public class LeaderboardScoreData
 	{
 		// Null scores mean the leaderboard could not be read: the data is not valid.
-		public LeaderboardScoreData(IScore[] scores)
+		internal LeaderboardScoreData(IScore[] scores)
 		{
 			Valid = scores != null;
 			Scores = scores ?? new IScore[0];

@@ -86,11 +86,8 @@ namespace GooglePlayGames
 	// The player signed in to Play Games: Authenticate always succeeds here.
 	public class PlayGamesLocalUser : ILocalUser
 	{
-		public bool authenticated { get; private set; }
-
 		public void Authenticate(Action<bool> callback)
 		{
-			authenticated = true;
 			StandIn.Print("social: signed in");
 			if (callback != null)
 				callback(true);

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public struct AnimatorStateInfo
-	{
-		internal AnimatorStateInfo(float normalizedTime) { this.normalizedTime = normalizedTime; }
-
-		public float normalizedTime { get; }
-	}
+	public struct AnimatorStateInfo { }
 
 	public class Animator : Behaviour
 	{
@@ -25,8 +20,6 @@ namespace UnityEngine
 		public void SetTrigger(string name) { bools[name] = true; }
 
 		public void ForceStateNormalizedTime(float normalizedTime) { stateTime = normalizedTime; }
-
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(stateTime); }
 	}
 
 	// What an animator's state calls on entering, each frame inside, and on leaving it.

@@ -5,7 +5,7 @@ using System;
 namespace UnityEngine
 {
 	[Serializable]
-	public struct Keyframe
+	internal struct Keyframe
 	{
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
@@ -27,7 +27,7 @@ namespace UnityEngine
 		[SerializeField]
 		Keyframe[] m_Keys;
 
-		public AnimationCurve(params Keyframe[] keys)
+		internal AnimationCurve(params Keyframe[] keys)
 		{
 			m_Keys = (Keyframe[])keys.Clone();
 			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));

@@ -21,7 +21,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
+		internal bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -37,9 +37,5 @@ namespace UnityEngine
 			}
 			return Runtime.StartCoroutine(this, routine);
 		}
-
-		public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, routine); }
-
-		public void StopAllCoroutines() { Runtime.StopCoroutines(this, null); }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Bounds, an axis-aligned box by its center and size.
+// Stand-in for the Unity engine: Bounds, an axis-aligned box, kept by its size (the part the game reads).
 using System;
 
 namespace UnityEngine
@@ -8,11 +8,9 @@ namespace UnityEngine
 	{
 		public Bounds(Vector3 center, Vector3 size)
 		{
-			this.center = center;
 			this.size = size;
 		}
 
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; }
+		public Vector3 size { get; }
 	}
 }

@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine: Color (float channels) and Color32 (byte channels).
+// Stand-in for the Unity engine: Color (float channels) and Color32 (the byte alpha the game reads).
 using System;
 
 namespace UnityEngine
 {
 	[Serializable]
-	public struct Color : IEquatable<Color>
+	public struct Color
 	{
 		public float r;
 		public float g;
@@ -45,31 +45,21 @@ namespace UnityEngine
 
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
 
-		public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
-		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
+		public override bool Equals(object other) { return other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a); }
 		public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
 	}
 
 	[Serializable]
 	public struct Color32
 	{
-		public byte r;
-		public byte g;
-		public byte b;
 		public byte a;
 
-		public Color32(byte r, byte g, byte b, byte a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
-		// Each channel is clamped to 0..1 and rounded to the nearest of 0..255.
+		// The alpha is clamped to 0..1 and rounded to the nearest of 0..255.
 		public static implicit operator Color32(Color c)
 		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+			Color32 c32;
+			c32.a = ToByte(c.a);
+			return c32;
 		}
 
 		static byte ToByte(float f) { return (byte)Mathf.Round(Mathf.Clamp01(f) * 255f); }

@@ -14,9 +14,7 @@ namespace UnityEngine
 
 		public Transform transform { get { Check(); return go.transform; } }
 
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
-		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
+		internal bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
@@ -31,8 +29,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>(bool includeInactive = false) { return gameObject.GetComponentInParent<T>(includeInactive); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
 
 		// One fixed physics step of this component (the math/physics stand-in overrides it, e.g. Rigidbody).
 		internal virtual void FixedStep() { }

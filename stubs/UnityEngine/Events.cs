@@ -12,16 +12,16 @@ namespace UnityEngine.Events
 	{
 		readonly List<Delegate> listeners = new List<Delegate>();
 
-		protected void Add(Delegate call) { listeners.Add(call); }
+		internal void Add(Delegate call) { listeners.Add(call); }
 
-		protected Delegate[] Calls() { return listeners.ToArray(); }
+		internal Delegate[] Calls() { return listeners.ToArray(); }
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
 
-		public void Invoke()
+		internal void Invoke()
 		{
 			foreach (Delegate call in Calls())
 				((UnityAction)call)();
@@ -32,7 +32,7 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
 
-		public void Invoke(T0 arg0)
+		internal void Invoke(T0 arg0)
 		{
 			foreach (Delegate call in Calls())
 				((UnityAction<T0>)call)(arg0);

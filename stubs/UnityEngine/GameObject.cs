@@ -45,7 +45,7 @@ namespace UnityEngine
 
 		public bool activeSelf { get { Check(); return activeSelfValue; } }
 
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get
 			{
@@ -55,7 +55,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
+		internal bool CompareTag(string tag) { return this.tag == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -83,9 +83,8 @@ namespace UnityEngine
 		{
 			Check();
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (need != null && GetComponent(need) == null)
-						AddComponent(need);
+				if (GetComponent(rc.m_Type0) == null)
+					AddComponent(rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (c is MonoBehaviour mb && activeInHierarchy)
@@ -170,8 +169,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public static GameObject Find(string name)
 		{

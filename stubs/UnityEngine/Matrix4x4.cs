@@ -6,13 +6,13 @@ namespace UnityEngine
 	[Serializable]
 	public struct Matrix4x4
 	{
-		public float m00, m10, m20, m30;
-		public float m01, m11, m21, m31;
-		public float m02, m12, m22, m32;
-		public float m03, m13, m23, m33;
+		internal float m00, m10, m20, m30;
+		internal float m01, m11, m21, m31;
+		internal float m02, m12, m22, m32;
+		internal float m03, m13, m23, m33;
 
 		// Translation, then rotation, then scale applied to a point: p' = pos + q * (s * p).
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		internal static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 x = q * new Vector3(s.x, 0f, 0f);
 			Vector3 y = q * new Vector3(0f, s.y, 0f);
@@ -47,7 +47,7 @@ namespace UnityEngine
 		}
 
 		// The point moved by the affine part (the bottom row is taken as 0, 0, 0, 1).
-		public Vector3 MultiplyPoint3x4(Vector3 p)
+		internal Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
 				m00 * p.x + m01 * p.y + m02 * p.z + m03,

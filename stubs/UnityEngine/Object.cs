@@ -56,14 +56,12 @@ namespace UnityEngine
 
 		public override string ToString() { return (destroyed ? "null" : objectName) + " (" + GetType().FullName + ")"; }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
 			if (obj is Transform)
 				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
 			else if (Alive(obj))
-				Runtime.QueueDestroy(obj, Time.time + t);
+				Runtime.QueueDestroy(obj, Time.time);
 		}
 
 		public static void DestroyImmediate(Object obj)
@@ -81,11 +79,9 @@ namespace UnityEngine
 				go.transform.root.gameObject.keep = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null, null); }
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, position, rotation); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
@@ -108,7 +104,7 @@ namespace UnityEngine
 
 	public class MissingReferenceException : Exception
 	{
-		public MissingReferenceException(string message) : base(message) { }
+		internal MissingReferenceException(string message) : base(message) { }
 	}
 }
 
@@ -123,7 +119,7 @@ namespace UnityEngine
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Transform parent)
 		{
 			original.Check();
 			Dictionary<object, object> map = new Dictionary<object, object>();
@@ -141,14 +137,8 @@ namespace UnityEngine
 				if (pair.Key is Component c && !(c is Transform))
 					CopyFields(c, (Component)pair.Value, map);
 			root.objectName = source.objectName + "(Clone)";
-			Transform t = root.transform;
-			if (position.HasValue)
-			{
-				t.localPosition = position.Value;
-				t.localRotation = rotation.Value;
-			}
 			if (parent != null)
-				t.SetParent(parent, worldStays);
+				root.transform.SetParent(parent, false);
 			if (root.activeInHierarchy)
 				Runtime.ActivationChanged(root, true);
 			return (Object)map[original];

@@ -82,7 +82,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		// The body this collider moves with: on its own object or the nearest parent.
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		internal Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 	}
 
 	public struct WheelFrictionCurve
@@ -210,9 +210,9 @@ namespace UnityEngine
 	// Nothing is ever hit: no shape is simulated.
 	public struct RaycastHit
 	{
-		public Vector3 point { get; private set; }
+		public Vector3 point { get; }
 
-		public Transform transform { get; private set; }
+		public Transform transform { get; }
 	}
 
 	public static class Physics

@@ -6,12 +6,12 @@ namespace UnityEngine
 	[Serializable]
 	public struct Quaternion
 	{
-		public float x;
-		public float y;
-		public float z;
-		public float w;
+		internal float x;
+		internal float y;
+		internal float z;
+		internal float w;
 
-		public Quaternion(float x, float y, float z, float w)
+		internal Quaternion(float x, float y, float z, float w)
 		{
 			this.x = x;
 			this.y = y;
@@ -21,12 +21,12 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		internal static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
 		/// <summary>
 		/// Rotates z degrees about the z axis, then x about the x axis, then y about the y axis.
 		/// </summary>
-		public static Quaternion Euler(float x, float y, float z)
+		internal static Quaternion Euler(float x, float y, float z)
 		{
 			double hx = x * Mathf.Deg2Rad * 0.5, hy = y * Mathf.Deg2Rad * 0.5, hz = z * Mathf.Deg2Rad * 0.5;
 			double sx = Math.Sin(hx), cx = Math.Cos(hx);
@@ -39,13 +39,13 @@ namespace UnityEngine
 				(float)(cy * cx * cz + sy * sx * sz));
 		}
 
-		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
+		internal static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
 		/// <summary>
 		/// The angles Euler takes to give this rotation, each in 0..360 (a hair below 0 stays
 		/// negative, a hair below 360 wraps to a hair below 0, as in Unity).
 		/// </summary>
-		public Vector3 eulerAngles
+		internal Vector3 eulerAngles
 		{
 			get
 			{
@@ -147,7 +147,7 @@ namespace UnityEngine
 			return new Quaternion((float)qx, (float)qy, (float)qz, (float)qw);
 		}
 
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		/// <summary>
 		/// Blends the components along the shorter way (t clamped to 0..1) and normalizes.

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Rect, a screen rectangle by its corner and size.
+// Stand-in for the Unity engine: Rect, a screen rectangle, kept by its top (the part the game moves).
 using System;
 
 namespace UnityEngine
@@ -8,15 +8,9 @@ namespace UnityEngine
 	{
 		public Rect(float x, float y, float width, float height)
 		{
-			this.x = x;
 			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 
-		public float x { get; set; }
 		public float y { get; set; }
-		public float width { get; set; }
-		public float height { get; set; }
 	}
 }

@@ -31,14 +31,14 @@ namespace UnityEngine
 			name = "";
 		}
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			shader = source.shader;
 			name = source.name;
 			properties = new Dictionary<string, object>(source.properties);
 		}
 
-		public Shader shader { get; }
+		internal Shader shader { get; }
 
 		public Texture mainTexture { get { return Get<Texture>("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
@@ -52,11 +52,7 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { properties[name] = value; }
 
-		public float GetFloat(string name) { return Get<float>(name); }
-
 		public void SetInt(string name, int value) { properties[name] = (float)value; }
-
-		public int GetInt(string name) { return (int)Get<float>(name); }
 
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
 	}
@@ -66,7 +62,7 @@ namespace UnityEngine
 		public TextureWrapMode wrapMode { get; set; }
 	}
 
-	// Pixels are kept on the CPU side, where GetPixel reads them at once; Apply has no GPU to upload to.
+	// Pixels are kept on the CPU side; Apply has no GPU to upload to.
 	public class Texture2D : Texture
 	{
 		readonly Color[] pixels;
@@ -87,8 +83,6 @@ namespace UnityEngine
 			if (x >= 0 && x < width && y >= 0 && y < height)
 				pixels[y * width + x] = color;
 		}
-
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 
 		public void Apply() { }
 	}
@@ -172,7 +166,6 @@ namespace UnityEngine
 					sharedMesh = sharedMesh.CopyFor(this);
 				return sharedMesh;
 			}
-			set { sharedMesh = value; }
 		}
 	}
 
@@ -180,14 +173,12 @@ namespace UnityEngine
 	{
 		Material[] m_Materials = new Material[0];
 
-		public bool enabled { get; set; } = true;
-
 		// Seen by an enabled camera: nothing is drawn, so only the renderer's position counts.
 		public bool isVisible
 		{
 			get
 			{
-				if (!enabled || !gameObject.activeInHierarchy)
+				if (!gameObject.activeInHierarchy)
 					return false;
 				foreach (Camera c in FindObjectsOfType<Camera>())
 					if (c.enabled && c.Sees(transform.position))
@@ -232,8 +223,6 @@ namespace UnityEngine
 				blendShapeWeights.Add(0f);
 			blendShapeWeights[index] = value;
 		}
-
-		public float GetBlendShapeWeight(int index) { return index < blendShapeWeights.Count ? blendShapeWeights[index] : 0f; }
 	}
 
 	public class Camera : Behaviour

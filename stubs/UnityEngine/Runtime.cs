@@ -14,7 +14,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static float fixedOwed;
-		internal enum Phase { Fixed, Update, EndOfFrame }
 
 		// Methods named so on the type or its bases, any access level, most derived first.
 		static MethodInfo[] Methods(Type type, string name)
@@ -76,7 +75,7 @@ namespace UnityEngine
 					Wake(mb);
 				else
 				{
-					StopCoroutines(mb, null);
+					StopCoroutines(mb);
 					if (mb.awoken && mb.enabled)
 						Send(mb, "OnDisable");
 				}
@@ -125,13 +124,11 @@ namespace UnityEngine
 				foreach (Component c in components.ToArray())
 					if (!c.destroyed && c.go.activeInHierarchy)
 						c.FixedStep();
-				RunCoroutines(Phase.Fixed);
 			}
 			Each("Update");
-			RunCoroutines(Phase.Update);
+			RunCoroutines();
 			Each("LateUpdate");
 			Each("OnGUI");
-			RunCoroutines(Phase.EndOfFrame);
 			foreach (KeyValuePair<Object, float> d in doomed.ToArray())
 				if (d.Value <= Time.time)
 				{
@@ -163,7 +160,7 @@ namespace UnityEngine
 			{
 				if (c is MonoBehaviour mb && mb.awoken && mb.enabled && mb.go.activeInHierarchy)
 				{
-					StopCoroutines(mb, null);
+					StopCoroutines(mb);
 					Send(mb, "OnDisable");
 				}
 				Kill(c);
@@ -189,7 +186,7 @@ namespace UnityEngine
 				return;
 			if (obj is MonoBehaviour mb)
 			{
-				StopCoroutines(mb, null);
+				StopCoroutines(mb);
 				if (mb.awoken)
 					Send(mb, "OnDestroy");
 			}
@@ -222,10 +219,10 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine which)
+		static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == (object)owner && (which == null || c == which))
+				if (c.owner == (object)owner)
 					Finish(c);
 		}
 
@@ -275,45 +272,31 @@ namespace UnityEngine
 				}
 				c.wait = wait is Coroutine other && other.done ? null : wait;
 				c.waitFrame = Time.frameCount;
-				c.waitPhase = phase;
-				if (wait is WaitForSeconds w)
-					c.waitUntil = Time.time + w.seconds;
 				return;
 			}
 		}
 
-		static Phase phase = Phase.Update;
-
-		static bool Ready(Coroutine c, Phase now)
+		static bool Ready(Coroutine c)
 		{
 			object w = c.wait;
-			bool nextFrame = Time.frameCount > c.waitFrame;
-			if (w is WaitForFixedUpdate)
-				return now == Phase.Fixed && (nextFrame || c.waitPhase != Phase.Fixed);
-			if (w is WaitForEndOfFrame)
-				return now == Phase.EndOfFrame && (nextFrame || c.waitPhase != Phase.EndOfFrame);
-			if (now != Phase.Update || !nextFrame || w is Coroutine)
+			if (Time.frameCount <= c.waitFrame || w is Coroutine)
 				return false;
-			if (w is WaitForSeconds)
-				return Time.time >= c.waitUntil;
 			if (w is AsyncOperation op)
 				return op.isDone;
 			return true;
 		}
 
-		static void RunCoroutines(Phase now)
+		static void RunCoroutines()
 		{
-			phase = now;
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (c.done)
 					continue;
 				if (c.owner.destroyed || !c.owner.go.activeInHierarchy)
 					Finish(c);
-				else if (Ready(c, now))
+				else if (Ready(c))
 					Step(c);
 			}
-			phase = Phase.Update;
 		}
 	}
 }

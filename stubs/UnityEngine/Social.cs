@@ -6,15 +6,10 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
-
 		void Authenticate(Action<bool> callback);
 	}
 
-	public interface IScore
-	{
-		long value { get; }
-	}
+	public interface IScore { }
 
 	public interface ISocialPlatform
 	{
@@ -30,8 +25,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		class LocalUser : ILocalUser
 		{
-			public bool authenticated { get { return false; } }
-
 			public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
 		}
 

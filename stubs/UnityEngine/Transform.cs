@@ -44,7 +44,7 @@ namespace UnityEngine
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		internal Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -66,8 +66,6 @@ namespace UnityEngine
 			Vector3 p = (parentValue == null ? position : parentValue.InverseTransformPoint(position)) - localPosition;
 			return Divide(Quaternion.Inverse(localRotation) * p, localScale);
 		}
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
 		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
@@ -91,7 +89,7 @@ namespace UnityEngine
 				rotation = q * rotation;
 		}
 
-		public Transform parent { get { Check(); return parentValue; } set { SetParent(value, true); } }
+		public Transform parent { get { Check(); return parentValue; } }
 
 		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
 
@@ -99,7 +97,7 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { Check(); return children[index]; }
 
-		public bool IsChildOf(Transform parent)
+		internal bool IsChildOf(Transform parent)
 		{
 			for (Transform t = this; t != null; t = t.parentValue)
 				if (t == parent)
@@ -162,7 +160,7 @@ namespace UnityEngine
 	{
 		internal RectTransform() { }
 
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMin { get; } = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 

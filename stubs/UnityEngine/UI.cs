@@ -53,7 +53,7 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
@@ -67,7 +67,7 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class ToggleEvent : UnityEvent<bool> { }
 
-		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+		public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
 		ToggleGroup m_Group;
 		bool m_IsOn;
@@ -133,7 +133,7 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class SliderEvent : UnityEvent<float> { }
 
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+		public SliderEvent onValueChanged { get; } = new SliderEvent();
 
 		float m_Value;
 
@@ -161,7 +161,7 @@ namespace UnityEngine.UI
 
 	public class Dropdown : Selectable
 	{
-		public int value { get; set; }
+		public int value { get; }
 	}
 
 	public class ScrollRect : UIBehaviour
@@ -175,7 +175,7 @@ namespace UnityEngine.UI
 	// Layout components keep their settings; nothing is laid out.
 	public abstract class LayoutGroup : UIBehaviour
 	{
-		public RectOffset padding { get; set; } = new RectOffset();
+		public RectOffset padding { get; } = new RectOffset();
 	}
 
 	public class VerticalLayoutGroup : LayoutGroup
@@ -236,10 +236,10 @@ namespace UnityEngine.UI
 		Vector2 m_EffectDistance = new Vector2(1f, -1f);
 		bool m_UseGraphicAlpha = true;
 
-		public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; if (graphic != null) graphic.SetVerticesDirty(); } }
+		public Color effectColor { get { return m_EffectColor; } }
 
-		public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; if (graphic != null) graphic.SetVerticesDirty(); } }
+		public Vector2 effectDistance { get { return m_EffectDistance; } }
 
-		public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } set { m_UseGraphicAlpha = value; if (graphic != null) graphic.SetVerticesDirty(); } }
+		public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } }
 	}
 }

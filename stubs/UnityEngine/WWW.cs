@@ -15,7 +15,7 @@ namespace UnityEngine
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	public sealed class WWW : CustomYieldInstruction, IDisposable
+	public sealed class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
@@ -25,7 +25,6 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			task = Task.Run(async () =>
 			{
 				try
@@ -50,16 +49,12 @@ namespace UnityEngine
 			});
 		}
 
-		public string url { get; }
-
-		public bool isDone { get { return task.IsCompleted; } }
+		internal bool isDone { get { return task.IsCompleted; } }
 
 		public string text { get { lock (this) return isDone ? textValue ?? "" : ""; } }
 
 		public string error { get { lock (this) return isDone ? errorValue : null; } }
 
-		public override bool keepWaiting { get { return !isDone; } }
-
-		public void Dispose() { }
+		internal override bool keepWaiting { get { return !isDone; } }
 	}
 }

@@ -15,7 +15,7 @@ namespace States
 
 			connector.onReturnButtonClicked = OnReturn;
 
-			if (PlayerPrefs.HasKey("controlsSetted"))
+			if (!PlayerPrefs.HasKey("controlsSetted"))
 			{
 				Gameplay.PlayerData.steeringMode = Gameplay.PlayerData.SteeringMode.WHEEL;
 			}
