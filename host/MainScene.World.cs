@@ -285,7 +285,7 @@ namespace Host
 			scratch.Put<TargetPlaceScheme>(place, 5f, 30f, 0f, s => Place(s, 0));
 			scratch.Put<TargetPlaceScheme>(place, -5f, 55f, 180f, s => Place(s, 1));
 			// 5: traffic, parked cars and every map element.
-			LevelBuilder city = Level(r => { r.weatherType = WeatherManager.WeatherType.DAY_RAINY; r.secondsLimit = 60; r.startingDamages = 0.1f; });
+			LevelBuilder city = Level(r => { r.weatherType = WeatherManager.WeatherType.DAY_RAINY; r.timePassedToDie = true; r.secondsLimit = 60; r.startingDamages = 0.1f; });
 			city.Put<TargetPlaceScheme>(place, 0f, 60f, 0f, s => Place(s, 0));
 			city.Put<SpawnerScheme>(carSpawner, -10f, 0f, 0f, s => { s.skeletonToSpawn = npcSkeleton; s.maxSpawns = 3; s.delayMinMax = new Common.Utils.MinMax { min = 1, max = 3 }; });
 			city.Put<SpawnerScheme>(carSpawner, 10f, 70f, 180f, s => { s.skeletonToSpawn = npcSkeleton; s.startStopped = true; s.startingDamages = 0.2f; });
