@@ -328,6 +328,10 @@ namespace Host
 				c.healthLowColor = Color.red;
 				c.healthFrontTintColorFrom = Color.white;
 				c.healthFrontTintColorTo = Color.red;
+				FillUI(c);
+				// The steering controls stay hidden until the chosen one is shown.
+				foreach (Component control in new Component[] { c.steeringWheelArea, c.steeringButtonLeft, c.steeringButtonRight })
+					control.gameObject.SetActive(false);
 			});
 			State<PauseState, PauseStateConnector>(machine);
 			State<SuccessState, SuccessStateConnector>(machine, c =>
