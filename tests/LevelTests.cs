@@ -337,5 +337,23 @@ namespace Tests
 				Assert.Equal("GameplayState", g.State);
 			}
 		}
+
+		[Fact]
+		public void EachStartOfAStateHasAFreshStateAndUI()
+		{
+			using (var g = new Game())
+			{
+				Play(g, 1);
+				g.Do("hit 12 -1 2");
+				Assert.False(Hud.star3.gameObject.activeSelf);
+				g.Do("click pauseButton", "click restartButton", "wait 1", "click startButton", "wait 1");
+				Assert.True(Hud.star3.gameObject.activeSelf);
+				Succeed(g);
+				g.Do("click nextLevelButton", "wait 2", "click playButton", "wait 1");
+				string rules = g.Screen();
+				Assert.Contains("PARK BEFORE THE TIME RUNS OUT", rules);
+				Assert.DoesNotContain("PARK THE CAR", rules);
+			}
+		}
 	}
 }

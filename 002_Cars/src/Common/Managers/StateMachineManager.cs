@@ -6,7 +6,9 @@ using Common.Managers.States;
 namespace Common.Managers
 {
 	/// <summary>
-	/// A stack of the State components under this object. Each frame the top state gets UpdateState.
+	/// A stack of states made from the State components under this object, the templates: each start
+	/// runs on a new copy of the template, its UI with it, destroyed when that state finishes. Each
+	/// frame the top state gets UpdateState.
 	/// A change asked for while another change or an update runs (from a state's own callback) waits
 	/// until that one has finished, and the changes then run in the order they were asked for.
 	/// </summary>
@@ -104,8 +106,9 @@ namespace Common.Managers
 			throw new Exception("No " + typeof(T).Name + " under the state machine " + name);
 		}
 
-		private void Begin(State state, StartParameter startParameter)
+		private void Begin(State template, StartParameter startParameter)
 		{
+			State state = Instantiate(template, template.transform.parent);
 			stack.Add(state);
 			state.gameObject.SetActive(true);
 			state.StartState(startParameter);
@@ -116,6 +119,7 @@ namespace Common.Managers
 			State top = currentState;
 			stack.RemoveAt(stack.Count - 1);
 			top.FinishState();
+			Destroy(top.gameObject);
 		}
 	}
 }
