@@ -213,7 +213,8 @@ namespace Host
 
 		/// <summary>
 		/// Fills the UI reference fields of a connector (or of any UI behaviour) that are still
-		/// empty with blank objects named like the fields, placed as `places` says.
+		/// empty with blank objects named like the fields, placed as `places` says; prefabs go
+		/// under the inactive holder.
 		/// </summary>
 		static void FillUI(Component owner)
 		{
@@ -236,13 +237,11 @@ namespace Host
 				}
 				if (t != typeof(GameObject) && t != typeof(Transform) && t != typeof(RectTransform) && !Fillable(t))
 					continue;
-				Transform found = root.FindChildRecursively(f.Name), parent = root;
+				Transform found = root.FindChildRecursively(f.Name), parent = f.Name.EndsWith("Prefab") ? prefabs : root;
 				if (found == null && places.TryGetValue(f.Name, out string path))
 					foreach (string part in path.Split('/'))
 						parent = parent.Find(part) ?? Child(parent, part).transform;
 				GameObject go = found != null ? found.gameObject : Child(parent, f.Name);
-				if (f.Name.EndsWith("Prefab"))
-					go.SetActive(false);
 				if (captions.TryGetValue(f.Name, out string caption))
 					Caption(go, caption);
 				object made = go;
@@ -329,6 +328,9 @@ namespace Host
 				c.healthFrontTintColorFrom = Color.white;
 				c.healthFrontTintColorTo = Color.red;
 				FillUI(c);
+				// The health pills lie over their whole bar.
+				c.healthBarPillsTransform.anchorMin = Vector2.zero;
+				c.healthBarPillsTransform.anchorMax = new Vector2(1f, 1f);
 				// The steering controls stay hidden until the chosen one is shown.
 				foreach (Component control in new Component[] { c.steeringWheelArea, c.steeringButtonLeft, c.steeringButtonRight })
 					control.gameObject.SetActive(false);

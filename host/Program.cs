@@ -167,6 +167,9 @@ namespace Host
 			}
 			foreach (var t in Named<Text>())
 				StandIn.Print("text " + t.Key + ": " + t.Value.text);
+			foreach (var hud in Named<States.GameplayStateConnector>())
+				if (hud.Value.healthTransform.gameObject.activeSelf)
+					StandIn.Print(string.Format(Inv, "health bar: {0:0.00}", hud.Value.healthBarPillsTransform.anchorMax.x - hud.Value.healthBarPillsTransform.anchorMin.x));
 			foreach (var b in Named<Button>())
 			{
 				Text label = b.Value.GetComponentInChildren<Text>();

@@ -339,13 +339,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EachStartOfAStateHasAFreshStateAndUI()
+		public void HudShowsDamageAndEachStartOfAStateHasAFreshStateAndUI()
 		{
 			using (var g = new Game())
 			{
 				Play(g, 1);
+				Assert.Contains("health bar: 1.00", g.Screen());
 				g.Do("hit 12 -1 2");
 				Assert.False(Hud.star3.gameObject.activeSelf);
+				string hud = g.Screen();
+				Assert.Contains("health bar: 0.88", hud);
+				Assert.Contains("text destroyedStarPrefab: BROKEN STAR", hud);
 				g.Do("click pauseButton", "click restartButton", "wait 1", "click startButton", "wait 1");
 				Assert.True(Hud.star3.gameObject.activeSelf);
 				Succeed(g);

@@ -160,7 +160,7 @@ namespace UnityEngine
 	{
 		internal RectTransform() { }
 
-		public Vector2 anchorMin { get; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
