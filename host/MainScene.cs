@@ -331,6 +331,8 @@ namespace Host
 				// The health pills lie over their whole bar.
 				c.healthBarPillsTransform.anchorMin = Vector2.zero;
 				c.healthBarPillsTransform.anchorMax = new Vector2(1f, 1f);
+				// The upgrade test panel's area waits hidden until its button is clicked.
+				c.testUpgradesController.testUpgradesAreaGameObject.SetActive(false);
 				// The steering controls stay hidden until the chosen one is shown.
 				foreach (Component control in new Component[] { c.steeringWheelArea, c.steeringButtonLeft, c.steeringButtonRight })
 					control.gameObject.SetActive(false);

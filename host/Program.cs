@@ -103,6 +103,7 @@ namespace Host
 					break;
 				case "type": Find<InputField>(a[1]).text = Rest(a, 2); break;
 				case "slide": Find<Slider>(a[1]).value = F(a[2]); break;
+				case "show": Find(Rest(a, 1), Hidden()).gameObject.SetActive(true); break;
 				case "press": Press(Rest(a, 1)); break;
 				case "release": Release(Rest(a, 1)); break;
 				case "drag": Drag(F(a[1]), F(a[2])); break;
@@ -122,9 +123,9 @@ namespace Host
 
 		// The active components of type T, each with the name it is called by: its object's name
 		// without "(Clone)", numbered NAME#1, NAME#2... where several share one.
-		static List<KeyValuePair<string, T>> Named<T>() where T : Component
+		static List<KeyValuePair<string, T>> Named<T>(T[] all = null) where T : Component
 		{
-			T[] all = UnityEngine.Object.FindObjectsOfType<T>();
+			all = all ?? UnityEngine.Object.FindObjectsOfType<T>();
 			var count = new Dictionary<string, int>();
 			foreach (T c in all)
 				count[Name(c)] = count.TryGetValue(Name(c), out int n) ? n + 1 : 1;
@@ -141,12 +142,23 @@ namespace Host
 
 		static string Name(Component c) { return c.name.Replace("(Clone)", ""); }
 
-		static T Find<T>(string name) where T : Component
+		static T Find<T>(string name, T[] among = null) where T : Component
 		{
-			foreach (var pair in Named<T>())
+			foreach (var pair in Named(among))
 				if (pair.Key == name || pair.Key == name + "#1")
 					return pair.Value;
-			throw new Exception("no active " + typeof(T).Name + " named " + name);
+			throw new Exception("no " + (among == null ? "active " : "inactive ") + typeof(T).Name + " named " + name);
+		}
+
+		// The inactive objects that the editor's hierarchy shows: those under an active parent.
+		static Transform[] Hidden()
+		{
+			var hidden = new List<Transform>();
+			foreach (Transform parent in UnityEngine.Object.FindObjectsOfType<Transform>())
+				foreach (Transform child in parent)
+					if (!child.gameObject.activeSelf)
+						hidden.Add(child);
+			return hidden.ToArray();
 		}
 
 		static void ShowScreen()

@@ -241,11 +241,8 @@ namespace Tests
 				Car car = Player;
 				TestUpgradesAreaController panel = UnityEngine.Object.FindObjectOfType<GameplayStateConnector>().testUpgradesController;
 				Assert.False(panel.gameObject.activeSelf);
-				panel.gameObject.SetActive(true);
-				game.Frames(1);
-				Assert.Contains("text label: UPGRADE", game.Do("click testUpgradesButton", "screen"));
-				Assert.Contains("text label: PLAY", game.Do("click testUpgradesButton", "screen"));
-				List<string> screen = game.Do("slide speedSlider 0.5", "slide visualSlider 0.4", "screen");
+				Assert.Contains("text label: PLAY", game.Do("show testUpgradesController", "click testUpgradesButton", "screen"));
+				List<string> screen = game.Do("slide speedSlider 0.5", "slide visualSlider 0.4", "slide controlabilitySlider 1", "screen");
 				Assert.Contains("text speedText: SPEED 4", screen);
 				Assert.Contains("text visualText: VISUAL 1", screen);
 				car.transform.position = new Vector3(4f, 0f, 9f);
@@ -257,10 +254,14 @@ namespace Tests
 				Assert.Equal(Vector3.zero, car.body.velocity);
 				Assert.Equal(0f, car.damages.wholeCarPercentageDamages);
 				Assert.Equal(Mathf.Lerp(100f, 160f, 4f / 7f), car.carConfig.maxSpeed, 3);
+				Assert.Equal(2f, car.wheels.blWheel.sidewaysFriction.stiffness);
+				Assert.Equal(game.Get<WeatherManager>().currentWeatherInfo.hasHalosAndLights, car.lights.enabled);
 				foreach (Transform part in car.transform.FindChildrenRecursively("Speed1"))
 					Assert.True(part.gameObject.activeSelf);
 				foreach (Transform part in car.transform.FindChildrenRecursively("Speed2"))
 					Assert.False(part.gameObject.activeSelf);
+				game.Do("slide controlabilitySlider 0", "click applyButton");
+				Assert.Equal(1f, car.wheels.blWheel.sidewaysFriction.stiffness);
 			}
 		}
 

@@ -37,5 +37,19 @@ namespace UnityEngine
 			}
 			return Runtime.StartCoroutine(this, routine);
 		}
+
+		// Calls the method named so on this behaviour once the delay has passed, in a later frame.
+		public void Invoke(string methodName, float time)
+		{
+			StartCoroutine(Invoked(methodName, Time.time + time));
+		}
+
+		IEnumerator Invoked(string methodName, float when)
+		{
+			do
+				yield return null;
+			while (Time.time < when);
+			Runtime.Send(this, methodName);
+		}
 	}
 }

@@ -166,9 +166,11 @@ namespace Cars
             body.angularVelocity = Vector3.zero;
 
             damages.ConstructDamagesInfo();
+            // The wheels and the lights read the configuration, and the lights the weather, at Start.
+            wheels.Invoke("Start", 0f);
             if (lights.enabled)
             {
-                lights.PrepareMaterials();
+                lights.Invoke("Start", 0f);
             }
             if (upgrades.enabled)
             {
