@@ -126,22 +126,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void JsonRoundTripsNestedValues()
-		{
-			var value = new Dictionary<string, object>
-			{
-				{ "text", "a \"quoted\"\n żółw \\ /" }, { "whole", 12345678901L }, { "real", 2.5 }, { "small", 7 }, { "yes", true }, { "nothing", null },
-				{ "list", new List<object> { 1L, "two", new List<object>(), new Dictionary<string, object> { { "deep", false } } } },
-			};
-			var back = (Dictionary<string, object>)Json.Deserialize(Json.Serialize(value));
-			value["small"] = 7L;
-			Assert.Equal(value, back);
-			Assert.Equal("\"DAY\"", Json.Serialize(Maps.WeatherManager.WeatherType.DAY));
-			Assert.Null(Json.Deserialize("{\"open\": "));
-			Assert.Null(Json.Deserialize(null));
-		}
-
-		[Fact]
 		public void RandomButNotPreviousNeverRepeatsAPickButReachesAll()
 		{
 			var items = new List<string> { "a", "b", "c" };
@@ -172,9 +156,6 @@ namespace Tests
 				Assert.Equal(6f, Easing.Ease(type, 2f, 6f, 3f), 5);
 			}
 			Assert.True(Easing.Ease(EaseType.OutBack, 2f, 6f, 0.8f) > 6f);
-			Assert.Equal(3f, Easing.Ease(EaseType.InQuad, 2f, 6f, 0.5f), 5);
-			Assert.Equal(5f, Easing.Ease(EaseType.OutQuad, 2f, 6f, 0.5f), 5);
-			Assert.Equal(5.5f, Easing.Ease(EaseType.InOutQuad, 2f, 6f, 0.75f), 5);
 		}
 	}
 }

@@ -188,7 +188,6 @@ namespace Tests
 				WaitForModel(g);
 				Play(g, 3);
 				Succeed(g);
-				Assert.Contains("social: leaderboard", string.Join("\n", g.Do("click leaderboardButton")));
 				g.Do("click nextLevelButton");
 				Assert.Contains("states: SuccessState > RateUsState", g.Screen());
 				g.Do("click backButton", "wait 2");

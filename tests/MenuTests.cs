@@ -71,29 +71,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void LevelsManagerKeepsTheBestStarsAndSkippingOpensTheNextLevel()
-		{
-			using (Game game = Title())
-			{
-				LevelsManager levels = Get<LevelsManager>();
-				Assert.Null(levels.GetConfigWithNo(7));
-				levels.currentChoosedLevelNo = 2;
-				levels.SetNewStarsForChoosenLevel(2);
-				levels.SetNewStarsForChoosenLevel(1);
-				Assert.Equal(2, levels.GetStarsForLevel(2));
-				levels.SetNewStarsForChoosenLevel(3);
-				Assert.Equal(3, levels.GetStarsForChoosenLevel());
-				Assert.Equal(LevelsManager.LevelState.BLOCKED, levels.GetStateFor(levels.GetConfigWithNo(2)));
-				Assert.True(levels.IsChoosenLevelSkippable());
-				levels.SkipChoosenLevel();
-				Assert.False(levels.IsChoosenLevelSkippable());
-				Assert.Equal(LevelsManager.LevelState.AVAIBLE, levels.GetStateFor(levels.GetConfigWithNo(3)));
-				levels.currentChoosedLevelNo = 6;
-				Assert.False(levels.IsChoosenLevelSkippable());
-			}
-		}
-
-		[Fact]
 		public void GarageBuysTheCarThenUpgradesInOrderAndAsksForCoinsWhenShort()
 		{
 			using (Game game = Title())

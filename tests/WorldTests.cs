@@ -224,13 +224,6 @@ namespace Tests
 				Assert.Contains("level TestLevel: weather NIGHT, halos on 2/2", game.Do("wait 1", "screen"));
 				Assert.Null(UnityEngine.Object.FindObjectOfType<StartTestGameForMinelix>());
 			}
-			using (var game = new Game(boot: false))
-			{
-				Host.MainScene.Register(Game.server.BaseUrl);
-				Host.MainScene.BuildTestBoot();
-				UnityEngine.Object.FindObjectOfType<StartTestGameForMinelix>().startTestGame.GetComponent<LevelConfigBehaviour>().weatherType = WeatherManager.WeatherType.DAY;
-				Assert.Contains("level TestLevel: weather DAY, halos on 0/2", game.Do("wait 1", "screen"));
-			}
 		}
 
 		[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the game's own server: answers the model (GET model/GAMENAME with model.json),
-// takes every form POST (stats/..., feedback/...) with "ok", records it and prints a `server: ` line.
+// takes every form POST (stats/..., feedback/...) with "ok" and prints a `server: ` line for each request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,13 +10,6 @@ using System.Threading;
 
 namespace GameServer
 {
-	public class Request
-	{
-		public string Method;
-		public string Path;
-		public Dictionary<string, string> Fields;
-	}
-
 	public class Server
 	{
 		public Action<string> Output = Console.WriteLine;
@@ -24,7 +17,6 @@ namespace GameServer
 		private int port;
 		private HttpListener listener;
 		private Thread thread;
-		private readonly List<Request> requests = new List<Request>();
 
 		public Server(int port = 0)
 		{
@@ -34,12 +26,6 @@ namespace GameServer
 		public string BaseUrl
 		{
 			get { return "http://127.0.0.1:" + port + "/"; }
-		}
-
-		// A copy taken under the lock, so the listener thread may go on adding.
-		public List<Request> Requests
-		{
-			get { lock (requests) return new List<Request>(requests); }
 		}
 
 		public void Start()
@@ -104,8 +90,6 @@ namespace GameServer
 				using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
 					form = reader.ReadToEnd();
 				var fields = ParseForm(form);
-				lock (requests)
-					requests.Add(new Request { Method = "POST", Path = path, Fields = fields });
 				var line = new StringBuilder("server: POST /" + path);
 				foreach (var field in fields)
 					line.Append(' ').Append(field.Key).Append('=').Append(field.Value);
@@ -113,8 +97,6 @@ namespace GameServer
 			}
 			else if (request.HttpMethod == "GET" && path.StartsWith("model/") && path.Length > "model/".Length)
 			{
-				lock (requests)
-					requests.Add(new Request { Method = "GET", Path = path, Fields = new Dictionary<string, string>() });
 				Output("server: GET /" + path);
 				body = File.ReadAllText(ModelPath());
 				context.Response.ContentType = "application/json";

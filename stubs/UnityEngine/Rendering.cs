@@ -4,18 +4,18 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+	public enum AmbientMode { Trilight = 1 }
 
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
 {
-	public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
+	public enum FogMode { Linear = 1, ExponentialSquared = 3 }
 
-	public enum TextureFormat { Alpha8 = 1, ARGB4444, RGB24, RGBA32, ARGB32 }
+	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
-	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+	public enum TextureWrapMode { Clamp = 1 }
 
 	public class Shader : Object { }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Screen, a phone screen of baseline density whose orientation settings are kept.
 namespace UnityEngine
 {
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { Portrait = 1, AutoRotation = 5 }
 
 	public static class Screen
 	{

@@ -18,7 +18,7 @@ namespace Common.Managers
 		public abstract void Init();
 
 		/// <summary>
-		/// The registered manager of type T, or one of a type derived from T; null when none is.
+		/// The registered manager of type T; null when none is.
 		/// </summary>
 		public static T Get<T>() where T : Manager
 		{
@@ -26,18 +26,12 @@ namespace Common.Managers
 			Manager manager;
 			if (registered.TryGetValue(typeof(T), out manager) && manager != null)
 				return (T)manager;
-			foreach (Manager each in registered.Values)
-			{
-				if (each is T && each != null)
-					return (T)each;
-			}
 			return null;
 		}
 
 		/// <summary>
 		/// A Get made from inside an Init returns the manager without initialising others, so the
-		/// registration order holds. A failing Init is logged, as Unity logs a failing Awake, and
-		/// the others still run.
+		/// registration order holds.
 		/// </summary>
 		private static void InitRegistered()
 		{
@@ -48,15 +42,8 @@ namespace Common.Managers
 			{
 				Manager manager = toInit[0];
 				toInit.RemoveAt(0);
-				try
-				{
-					if (manager != null)
-						manager.Init();
-				}
-				catch (Exception e)
-				{
-					Debug.LogException(e);
-				}
+				if (manager != null)
+					manager.Init();
 			}
 			initializing = false;
 		}

@@ -6,9 +6,6 @@ namespace Common.Utils
 	public enum EaseType
 	{
 		Linear,
-		InQuad,
-		OutQuad,
-		InOutQuad,
 		OutBack
 	}
 }

@@ -19,12 +19,6 @@ namespace Common.Utils
 		{
 			switch (type)
 			{
-				case EaseType.InQuad:
-					return t * t;
-				case EaseType.OutQuad:
-					return t * (2f - t);
-				case EaseType.InOutQuad:
-					return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
 				case EaseType.OutBack:
 					float u = t - 1f;
 					return 1f + (BACK_OVERSHOOT + 1f) * u * u * u + BACK_OVERSHOOT * u * u;
