@@ -343,7 +343,14 @@ namespace Host
 				FillUI(c);
 				Child(c.timeGameObject.transform, "timeText").AddComponent<Text>();
 				On<AnimatedTextCounter>(Child(c.coinsGameObject.transform, "coinsCounter"));
-				On<SuccessStateAnimationSoundPlayer>(Child(c.transform, "starsAnimation"), p => p.soundConfig.mixerGroup = uiGroup);
+				On<SuccessStateAnimationSoundPlayer>(Child(c.transform, "starsAnimation"), p =>
+				{
+					p.soundConfig.mixerGroup = uiGroup;
+					// The stars animation runs while the game is frozen; its one event plays their sound.
+					Animator stars = p.gameObject.AddComponent<Animator>();
+					stars.updateMode = AnimatorUpdateMode.UnscaledTime;
+					StandIn.SetClip(stars, new AnimationClip { name = "starsAnimation", events = new[] { new AnimationEvent { functionName = "PlayStarsSound", time = 1f } } });
+				});
 			});
 			State<FailureState, FailureStateConnector>(machine);
 			State<AddCoinsState, AddCoinsStateConnector>(machine);

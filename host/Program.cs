@@ -310,8 +310,9 @@ namespace Host
 			StandIn.Print("car: lights " + (car.lights.enabled ? "front " + Rgb(car.lights.rlFlare) + " back " + Rgb(car.lights.blFlare) : "off") + ", effects [" + string.Join(", ", effects)
 				+ "], skidmarks " + skidmarks + ", sounds [" + string.Join(", ", sounds) + "]");
 			Transform eye = UnityEngine.Camera.main.transform;
-			StandIn.Print(string.Format(Inv, "camera: at ({0:0.00}, {1:0.00}, {2:0.00}) pitch {3:0} yaw {4:0} fov {5:0}",
-				eye.position.x, eye.position.y, eye.position.z, eye.eulerAngles.x, eye.eulerAngles.y, UnityEngine.Camera.main.fieldOfView));
+			StandIn.Print(string.Format(Inv, "camera: at ({0:0.00}, {1:0.00}, {2:0.00}) pitch {3:0} yaw {4:0} fov {5:0} colour x{6:0.00}",
+				eye.position.x, eye.position.y, eye.position.z, eye.eulerAngles.x, eye.eulerAngles.y, UnityEngine.Camera.main.fieldOfView,
+				eye.GetComponent<WeatherColorCorrection>().currentColorMultiply));
 		}
 
 		// Every key the game uses that is set (the shop's only for what is owned); the game reads

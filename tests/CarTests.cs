@@ -241,7 +241,9 @@ namespace Tests
 				correction.dayStartInfo.colorMultiply = 1f;
 				correction.dayEndInfo.colorMultiply = 2f;
 				correction.currentDayTime = 0.25f;
-				correction.UpdateParameters();
+				// A new camera's effect blends its infos on the first frame it renders.
+				correction = Object.Instantiate(correction);
+				g.Frames(1);
 				Assert.Equal(1.25f, correction.currentColorMultiply);
 			}
 		}

@@ -178,18 +178,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ScoresShowAsMinutesAndSeconds()
+		public void ReportedBestScoresLoadBackAndShowAsMinutesAndSeconds()
 		{
 			using (var game = new Game(boot: false))
 			{
+				var social = new Common.Managers.SocialPlatforms.GooglePlayGamesSocialPlatform();
+				social.Init();
 				var group = new GameObject("scoreGroup").AddComponent<ScoreGroupController>();
 				group.scoreText = new GameObject("scoreText").AddComponent<Text>();
+				social.LoadPlayerScore("scores", s => group.SetScore(s.value));
 				Assert.False(group.activated);
-				group.SetScore(RankingsHelper.TimeToScore(83.9996f));
+				foreach (float time in new[] { 83.9996f, 20f })
+					Social.ReportScore(RankingsHelper.TimeToScore(time), "scores", null);
+				social.LoadPlayerScore("scores", s => group.SetScore(s.value));
 				Assert.True(group.activated);
 				Assert.Equal("01:23", group.scoreText.text);
-				Assert.Equal(83999, RankingsHelper.TimeToScore(83.9996f));
-				group.SetScore(RankingsHelper.TimeToScore(3599.5f));
+				Social.ReportScore(RankingsHelper.TimeToScore(3599.5f), "scores", null);
+				social.LoadBestScore("scores", s => group.SetScore(s.value));
 				Assert.Equal("59:59", group.scoreText.text);
 			}
 		}

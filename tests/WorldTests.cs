@@ -310,11 +310,7 @@ namespace Tests
 				Assert.True(go.GetBool("pressed"));
 				game.Do("release goButton");
 				Assert.False(go.GetBool("pressed"));
-				game.Do("park", "wait 4");
-				var stars = UnityEngine.Object.FindObjectOfType<SuccessStateAnimationSoundPlayer>();
-				stars.Play(new AnimationEvent());
-				Assert.False(Playing("SUCCESS_3STAR"));
-				stars.PlayStarsSound();
+				game.Do("park", "wait 5");
 				Assert.True(Playing("SUCCESS_3STAR"));
 			}
 		}
@@ -345,21 +341,19 @@ namespace Tests
 			using (var game = new Game())
 			{
 				game.Do("wait 1");
-				var mesh = new UnityEngine.UI.VertexHelper();
+				// The title's mesh as its last rebuild left it: ten shadow copies of its quad, then the quad.
+				var title = UnityEngine.Object.FindObjectOfType<CircleOutline>().GetComponent<UnityEngine.UI.Text>();
+				var mesh = (UnityEngine.UI.VertexHelper)typeof(UnityEngine.UI.Graphic).GetField("m_Mesh", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(title);
 				var verts = new List<UIVertex>();
-				foreach (Vector3 corner in new[] { Vector3.zero, Vector3.right, Vector3.up })
-					verts.Add(new UIVertex { position = corner, color = Color.white });
-				mesh.AddUIVertexTriangleStream(verts);
-				UnityEngine.Object.FindObjectOfType<CircleOutline>().ModifyMesh(mesh);
 				mesh.GetUIVertexStream(verts);
-				Assert.Equal(33, verts.Count);
+				Assert.Equal(66, verts.Count);
 				for (int k = 0; k < 10; k++)
 				{
-					Assert.Equal(k < 4 ? 0.5f : 1f, verts[3 * k].position.magnitude, 4);
-					Assert.Equal(128, verts[3 * k].color.a);
+					Assert.Equal(k < 4 ? 0.5f : 1f, (verts[6 * k].position - verts[60].position).magnitude, 4);
+					Assert.Equal(128, verts[6 * k].color.a);
 				}
-				Assert.Equal(Vector3.up, verts[32].position);
-				Assert.Equal(255, verts[32].color.a);
+				Assert.Equal(new Vector3(-50f, -50f, 0f), verts[60].position);
+				Assert.Equal(255, verts[65].color.a);
 				var animator = new GameObject("animated").AddComponent<Animator>();
 				animator.speed = 0.5f;
 				var speed = ScriptableObject.CreateInstance<Common.Behaviours.StateMachineBehaviours.AnimatorSpeed>();

@@ -35,7 +35,7 @@ public class ModifiedShadow : Shadow
         }
     }
 
-    public void ModifyMesh(VertexHelper vh)
+    public override void ModifyMesh(VertexHelper vh)
     {
         if (!this.IsActive())
             return;

@@ -1,6 +1,8 @@
 // Stand-in for the Play Games plugin: the social platform Social.Active points at once activated.
-// It holds no leaderboards; reported progress and scores and shown leaderboards print `social: ` lines.
+// Each leaderboard holds the player's best reported score alone; reported progress and scores and
+// shown leaderboards print `social: ` lines.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
@@ -13,6 +15,8 @@ namespace GooglePlayGames
 		private static PlayGamesPlatform sInstance;
 
 		private readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
+
+		private readonly Dictionary<string, long> bestScores = new Dictionary<string, long>();
 
 		public static bool DebugLogEnabled { get; set; }
 
@@ -45,11 +49,19 @@ namespace GooglePlayGames
 			get { return user; }
 		}
 
+		// The player is alone on every leaderboard: any query answers the player's entry, or is
+		// not valid where the player reported no score.
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount,
 			LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
-			DebugLog("no leaderboard " + leaderboardId);
-			callback(new LeaderboardScoreData(null));
+			long best;
+			if (bestScores.TryGetValue(leaderboardId, out best))
+				callback(new LeaderboardScoreData(new IScore[] { new PlayGamesScore { value = best } }));
+			else
+			{
+				DebugLog("no score on " + leaderboardId);
+				callback(new LeaderboardScoreData(null));
+			}
 		}
 
 		public void ShowLeaderboardUI()
@@ -72,6 +84,9 @@ namespace GooglePlayGames
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			StandIn.Print("social: score " + board + " " + score);
+			long best;
+			if (!bestScores.TryGetValue(board, out best) || score > best)
+				bestScores[board] = score;
 			if (callback != null)
 				callback(true);
 		}
@@ -81,6 +96,11 @@ namespace GooglePlayGames
 			if (DebugLogEnabled)
 				Debug.Log("PlayGames: " + message);
 		}
+	}
+
+	public class PlayGamesScore : IScore
+	{
+		public long value { get; set; }
 	}
 
 	// The player signed in to Play Games: Authenticate always succeeds here.

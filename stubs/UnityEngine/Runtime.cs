@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop (life cycle messages, frames, destruction, coroutines).
+// Stand-in for the Unity engine: the player loop (life cycle messages, frames, animation events, rendering callbacks, destruction, coroutines).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +23,7 @@ namespace UnityEngine
 				List<MethodInfo> list = new List<MethodInfo>();
 				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+						if (m.Name == name && m.GetParameters().Length <= 2 && !m.IsGenericMethodDefinition)
 							list.Add(m);
 				methods[(type, name)] = found = list.ToArray();
 			}
@@ -35,21 +35,26 @@ namespace UnityEngine
 			foreach (MethodInfo m in Methods(target.GetType(), name))
 			{
 				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 1 && (!allowArgument || (value != null && !ps[0].ParameterType.IsInstanceOfType(value))))
+				if (ps.Length == 2 || (ps.Length == 1 && (!allowArgument || (value != null && !ps[0].ParameterType.IsInstanceOfType(value)))))
 					continue;
-				try
-				{
-					object result = m.Invoke(target, ps.Length == 0 ? null : new[] { value });
-					if (result is IEnumerator routine && !target.destroyed && target.go.activeInHierarchy)
-						StartCoroutine(target, routine);
-				}
-				catch (TargetInvocationException e)
-				{
-					Debug.LogException(e.InnerException);
-				}
+				Call(target, m, ps.Length == 0 ? null : new[] { value });
 				return true;
 			}
 			return false;
+		}
+
+		static void Call(MonoBehaviour target, MethodInfo m, object[] args)
+		{
+			try
+			{
+				object result = m.Invoke(target, args);
+				if (result is IEnumerator routine && !target.destroyed && target.go.activeInHierarchy)
+					StartCoroutine(target, routine);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+			}
 		}
 
 		// Awake (once) and OnEnable when a behaviour first finds itself active.
@@ -127,7 +132,11 @@ namespace UnityEngine
 			}
 			Each("Update");
 			RunCoroutines();
+			foreach (Component c in components.ToArray())
+				if (c is Animator a && !a.destroyed && a.isActiveAndEnabled)
+					a.Advance(a.updateMode == AnimatorUpdateMode.UnscaledTime ? deltaTime : Time.deltaTime);
 			Each("LateUpdate");
+			Render();
 			Each("OnGUI");
 			foreach (KeyValuePair<Object, float> d in doomed.ToArray())
 				if (d.Value <= Time.time)
@@ -136,6 +145,22 @@ namespace UnityEngine
 					if (d.Key)
 						DestroyNow(d.Key);
 				}
+		}
+
+		// Nothing is drawn: dirty UI meshes are rebuilt, then each enabled camera's enabled behaviours get OnRenderImage.
+		static void Render()
+		{
+			foreach (Component c in components.ToArray())
+				if (c is UI.Graphic g && !g.destroyed && g.isActiveAndEnabled)
+					g.Rebuild();
+			foreach (Component c in components.ToArray())
+				if (c is Camera cam && !cam.destroyed && cam.isActiveAndEnabled)
+					foreach (MonoBehaviour mb in cam.GetComponents<MonoBehaviour>())
+					{
+						MethodInfo m = Array.Find(Methods(mb.GetType(), "OnRenderImage"), x => x.GetParameters().Length == 2);
+						if (m != null && !mb.destroyed && mb.enabled)
+							Call(mb, m, new object[] { new RenderTexture(), null });
+					}
 		}
 
 		static void Each(string message)

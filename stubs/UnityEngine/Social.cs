@@ -9,7 +9,10 @@ namespace UnityEngine.SocialPlatforms
 		void Authenticate(Action<bool> callback);
 	}
 
-	public interface IScore { }
+	public interface IScore
+	{
+		long value { get; set; }
+	}
 
 	public interface ISocialPlatform
 	{

@@ -21,12 +21,35 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+	public interface IMeshModifier
+	{
+		void ModifyMesh(VertexHelper verts);
+	}
+
 	public abstract class Graphic : UIBehaviour
 	{
+		bool m_VertsDirty = true;
+		readonly VertexHelper m_Mesh = new VertexHelper();
+
 		public Color color { get; set; } = Color.white;
 
-		// Nothing is drawn, so there is no mesh to rebuild.
-		public void SetVerticesDirty() { }
+		public void SetVerticesDirty() { m_VertsDirty = true; }
+
+		// Before rendering, a dirty mesh is made again: the quad of its rect, then the mesh modifiers on its object.
+		internal void Rebuild()
+		{
+			if (!m_VertsDirty)
+				return;
+			m_VertsDirty = false;
+			Vector2 h = gameObject.transform is RectTransform rt ? rt.sizeDelta * 0.5f : Vector2.zero;
+			Vector2[] corners = { new Vector2(-h.x, -h.y), new Vector2(-h.x, h.y), new Vector2(h.x, h.y), new Vector2(h.x, -h.y) };
+			var quad = new List<UIVertex>();
+			foreach (int i in new[] { 0, 1, 2, 2, 3, 0 })
+				quad.Add(new UIVertex { position = corners[i], color = color });
+			m_Mesh.AddUIVertexTriangleStream(quad);
+			foreach (IMeshModifier modifier in GetComponents<IMeshModifier>())
+				modifier.ModifyMesh(m_Mesh);
+		}
 	}
 
 	public class Image : Graphic
@@ -215,7 +238,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class BaseMeshEffect : UIBehaviour
+	public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
 	{
 		Graphic m_Graphic;
 
@@ -228,6 +251,8 @@ namespace UnityEngine.UI
 				return m_Graphic;
 			}
 		}
+
+		public abstract void ModifyMesh(VertexHelper vh);
 	}
 
 	public class Shadow : BaseMeshEffect
@@ -241,5 +266,8 @@ namespace UnityEngine.UI
 		public Vector2 effectDistance { get { return m_EffectDistance; } }
 
 		public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } }
+
+		// Unity's adds one shadow copy; the game's shadows override this.
+		public override void ModifyMesh(VertexHelper vh) { }
 	}
 }
