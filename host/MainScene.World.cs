@@ -27,7 +27,13 @@ namespace Host
 			cameraGO.tag = "MainCamera";
 			UnityEngine.Camera camera = cameraGO.AddComponent<UnityEngine.Camera>();
 			cameraGO.AddComponent<Skybox>();
-			On<WeatherColorCorrection>(cameraGO, c => c.simpleColorCorrectionCurvesShader = new Shader { name = "colorCorrectionCurves" });
+			On<WeatherColorCorrection>(cameraGO, c =>
+			{
+				c.simpleColorCorrectionCurvesShader = new Shader { name = "colorCorrectionCurves" };
+				// A quarter through the day: its colours a quarter of the way from the start ones to the end ones.
+				c.dayEndInfo.colorMultiply = 1.4f;
+				c.currentDayTime = 0.25f;
+			});
 			On<CameraController>(rig, c => c.camera = camera);
 
 			Light sun = Root("Directional Light").AddComponent<Light>();

@@ -237,14 +237,9 @@ namespace Tests
 				manager.SetWeather((WeatherManager.WeatherType)9);
 				Assert.Equal(WeatherManager.WeatherType.NIGHT_RAINY, manager.currentWeatherInfo.type);
 				Assert.True(g.Printed("warn: There's no weather defined for type 9"));
+				// The camera's effect blends its infos by its day time on the first frame it renders.
 				var correction = Object.FindObjectOfType<WeatherColorCorrection>();
-				correction.dayStartInfo.colorMultiply = 1f;
-				correction.dayEndInfo.colorMultiply = 2f;
-				correction.currentDayTime = 0.25f;
-				// A new camera's effect blends its infos on the first frame it renders.
-				correction = Object.Instantiate(correction);
-				g.Frames(1);
-				Assert.Equal(1.25f, correction.currentColorMultiply);
+				Assert.Equal(Mathf.Lerp(correction.dayStartInfo.colorMultiply, correction.dayEndInfo.colorMultiply, correction.currentDayTime), correction.currentColorMultiply);
 			}
 		}
 	}

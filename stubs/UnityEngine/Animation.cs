@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public struct AnimatorStateInfo { }
 
-	public enum AnimatorUpdateMode { Normal, UnscaledTime = 2 }
+	public enum AnimatorUpdateMode { UnscaledTime = 2 }
 
 	public class Animator : Behaviour
 	{
