@@ -12,6 +12,10 @@ namespace Tests
 				game.Do("wait 1");
 				Assert.Equal("TitleState", game.State);
 				Assert.True(game.WaitFor("server: POST /stats/registration"));
+				int loaded = 0;
+				new UnityEngine.GameObject("Loader").AddComponent<Maps.LoadMainSceneAdditively>().onLoaded = () => loaded++;
+				game.Do("frames 5");
+				Assert.Equal(1, loaded);
 			}
 		}
 	}

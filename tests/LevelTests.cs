@@ -52,7 +52,19 @@ namespace Tests
 			using (var g = new Game())
 			{
 				PlayerPrefs.SetInt("level3Finished", 1);
+				GameObject tile = g.Get<LevelsManager>().levels[3].prefab.GetComponentInChildren<TileScheme>(true).prefab;
+				var lines = new Material((Shader)null);
+				foreach (string part in new[] { "road", "pavement" })
+				{
+					MeshFilter filter = tile.transform.Find(part).GetComponent<MeshFilter>();
+					var twoParts = new Mesh();
+					twoParts.CombineMeshes(new[] { new CombineInstance { mesh = filter.sharedMesh }, new CombineInstance { mesh = filter.sharedMesh } }, false, false);
+					filter.sharedMesh = twoParts;
+					Renderer renderer = filter.GetComponent<Renderer>();
+					renderer.sharedMaterials = new[] { renderer.sharedMaterials[0], lines };
+				}
 				g.ToLevel(4);
+				Assert.Equal(2, GameObject.Find("Combined Mesh").GetComponent<MeshFilter>().sharedMesh.subMeshCount);
 				Assert.Contains("states: GameplayState > DisplayRulesState > ControlSettingsState", g.Screen());
 				Assert.Empty(Object.FindObjectsOfType<Scheme>());
 				Assert.Equal(2, Object.FindObjectsOfType<TargetPlaceController>().Length);
@@ -334,6 +346,14 @@ namespace Tests
 				g.Do("wait 1", "hit 5 0 1");
 				Assert.False(Hud.star2.gameObject.activeSelf);
 				Assert.Equal("GameplayState", g.State);
+			}
+			using (var g = new Game())
+			{
+				Play(g, 1);
+				g.Do("hit 5 0 1");
+				Succeed(g);
+				Assert.Equal(2, PlayerPrefs.GetInt("level1Stars"));
+				Assert.Contains("SUCCESS_2STAR", string.Join("\n", g.Do("wait 1", "car")));
 			}
 		}
 

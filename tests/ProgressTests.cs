@@ -187,6 +187,8 @@ namespace Tests
 				var group = new GameObject("scoreGroup").AddComponent<ScoreGroupController>();
 				group.scoreText = new GameObject("scoreText").AddComponent<Text>();
 				social.LoadPlayerScore("scores", s => group.SetScore(s.value));
+				social.LoadBestFriendScore("scores", s => group.SetScore(s.value));
+				social.LoadBestScore("scores", s => group.SetScore(s.value));
 				Assert.False(group.activated);
 				foreach (float time in new[] { 83.9996f, 20f })
 					Social.ReportScore(RankingsHelper.TimeToScore(time), "scores", null);

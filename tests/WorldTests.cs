@@ -69,6 +69,10 @@ namespace Tests
 				Assert.Single(game.lines.FindAll(l => l == "ad: interstitial show Cars.success"));
 				game.Get<ModelManager>().globalBanner = false;
 				Assert.Contains("ad: banner destroy", game.Do("click restartButton"));
+				bool shown = false;
+				new GameObject("HeyzapManager").AddComponent<HeyzapManager>();
+				game.Get<HeyzapManager>().TryToShowAdWithTag("title", () => shown = true);
+				Assert.True(shown);
 			}
 		}
 
@@ -101,14 +105,21 @@ namespace Tests
 			using (var game = Play(5))
 			{
 				CarSpawner spawner = Array.Find(UnityEngine.Object.FindObjectsOfType<CarSpawner>(), s => !s.startStopped);
+				CarSpawner stopped = Array.Find(UnityEngine.Object.FindObjectsOfType<CarSpawner>(), s => s.startStopped);
+				foreach (Car prepared in stopped.carsToSpawn)
+					UnityEngine.Object.Destroy(prepared.transform.Find("SimplifiedPhysicsParent").gameObject);
 				game.Do("wait 12");
+				Assert.NotEmpty(Cars(stopped));
+				Assert.All(Cars(stopped), c => Assert.Equal(0.1f, c.body.angularDrag));
 				Car[] traffic = Cars(spawner);
 				Assert.Equal(3, traffic.Length);
 				foreach (Car car in traffic)
 					Assert.InRange(Vector3.Dot(car.body.velocity, spawner.transform.forward), 9.5f, 12.5f);
 				Car wreck = traffic[0], whole = traffic[1];
-				game.Do("hit 20 0 2 " + HostName(wreck));
+				Assert.True(wreck.transform.Find("SimplifiedPhysicsParent").gameObject.activeSelf);
+				game.Do("hit 20 0 2 " + HostName(wreck), "frames 1");
 				Assert.True(wreck.damages.wholeCarPercentageDamages > 0.05f);
+				Assert.False(wreck.transform.Find("SimplifiedPhysicsParent").gameObject.activeSelf);
 				Assert.True(wreck);
 				wreck.transform.position = whole.transform.position = new Vector3(-10f, 0f, -100f);
 				game.Do("frames 2");
@@ -183,7 +194,8 @@ namespace Tests
 			using (var game = Play(5))
 			{
 				Car car = Player;
-				game.Do("enter Hole");
+				Car parked = Array.Find(Cars(), c => !c.isPlayer);
+				game.Do("enter Hole " + HostName(parked), "enter Despawner " + HostName(parked), "frames 2", "enter Hole");
 				Assert.Equal(1f, car.damages.wholeCarPercentageDamages);
 				Vector3 towards = (Element<Hole>().transform.position - car.transform.position).normalized;
 				Assert.True(Vector3.Dot(car.body.velocity.normalized, towards) > 0.99f);

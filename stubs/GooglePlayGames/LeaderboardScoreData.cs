@@ -5,11 +5,11 @@ namespace GooglePlayGames.BasicApi
 {
 	public class LeaderboardScoreData
 	{
-		// Null scores mean the leaderboard could not be read: the data is not valid.
+		// Every leaderboard can be read: the data is valid.
 		internal LeaderboardScoreData(IScore[] scores)
 		{
-			Valid = scores != null;
-			Scores = scores ?? new IScore[0];
+			Valid = true;
+			Scores = scores;
 		}
 
 		public bool Valid { get; private set; }

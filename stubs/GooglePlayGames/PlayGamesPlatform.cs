@@ -49,8 +49,8 @@ namespace GooglePlayGames
 			get { return user; }
 		}
 
-		// The player is alone on every leaderboard: any query answers the player's entry, or is
-		// not valid where the player reported no score.
+		// The player is alone on every leaderboard: any query answers the player's entry, or no
+		// entry where the player reported no score.
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount,
 			LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
@@ -60,7 +60,7 @@ namespace GooglePlayGames
 			else
 			{
 				DebugLog("no score on " + leaderboardId);
-				callback(new LeaderboardScoreData(null));
+				callback(new LeaderboardScoreData(new IScore[0]));
 			}
 		}
 

@@ -212,6 +212,8 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; }
 
+		public float distance { get; }
+
 		public Transform transform { get; }
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: rendering (materials with named properties, textures, meshes, renderers, camera, lights, render settings). Nothing is drawn; everything keeps the values it is given.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
@@ -94,6 +95,7 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh;
+		public int subMeshIndex;
 		public Matrix4x4 transform;
 	}
 
@@ -120,7 +122,16 @@ namespace UnityEngine
 			}
 		}
 
-		public int[] triangles { get; set; } = new int[0];
+		// The triangles of each sub-mesh; setting triangles leaves one sub-mesh.
+		List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
+
+		public int[] triangles
+		{
+			get { return m_SubMeshes.SelectMany(t => t).ToArray(); }
+			set { m_SubMeshes = new List<int[]> { (int[])value.Clone() }; }
+		}
+
+		public int subMeshCount { get { return m_SubMeshes.Count; } }
 
 		public int vertexCount { get { return m_Vertices.Length; } }
 
@@ -129,27 +140,29 @@ namespace UnityEngine
 		// Every mesh here is made from script, and such meshes are readable.
 		public bool isReadable { get { return true; } }
 
-		// The instances' vertices (moved by their matrices when useMatrices) and triangles one after another.
+		// The instances' vertices (moved by their matrices when useMatrices) one after another, and the
+		// triangles of each instance's sub-mesh subMeshIndex: all in one sub-mesh when mergeSubMeshes,
+		// else a sub-mesh for each instance.
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
 		{
 			List<Vector3> verts = new List<Vector3>();
-			List<int> tris = new List<int>();
+			var subMeshes = new List<int[]>();
 			foreach (CombineInstance ci in combine)
 			{
-				foreach (int t in ci.mesh.triangles)
-					tris.Add(t + verts.Count);
+				int offset = verts.Count;
+				subMeshes.Add(ci.mesh.m_SubMeshes[ci.subMeshIndex].Select(t => t + offset).ToArray());
 				foreach (Vector3 v in ci.mesh.m_Vertices)
 					verts.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
 			}
 			vertices = verts.ToArray();
-			triangles = tris.ToArray();
+			m_SubMeshes = mergeSubMeshes ? new List<int[]> { subMeshes.SelectMany(t => t).ToArray() } : subMeshes;
 		}
 
 		internal MeshFilter owner;
 
 		internal Mesh CopyFor(MeshFilter filter)
 		{
-			return new Mesh { name = name + " Instance", vertices = m_Vertices, triangles = (int[])triangles.Clone(), owner = filter };
+			return new Mesh { name = name + " Instance", vertices = m_Vertices, m_SubMeshes = new List<int[]>(m_SubMeshes), owner = filter };
 		}
 	}
 

@@ -134,6 +134,10 @@ namespace Cars
 			if (!carConfig.hasAlarm && !carConfig.hasDrivingLights)
 				return;
 			
+			// The colours change first, so the flares of broken lights stay off after this step.
+			SmoothChangeFrontLightsColor();
+			SmoothChangeBackLightsColor();
+
 			if (carConfig.hasAlarm)
 			{
 				UpdateWithAlarm();
@@ -142,9 +146,6 @@ namespace Cars
 			{
 				UpdateWithDrivingLights();
 			}
-
-			SmoothChangeFrontLightsColor();
-			SmoothChangeBackLightsColor();
 		}
 
 		private void UpdateWithAlarm()

@@ -49,7 +49,10 @@ namespace Cars
             startTime = Time.time;
 
             car.wheels.HideWheels();
-            simplifiedPhysicsParentGO.SetActive(true);
+            if (simplifiedPhysicsParentGO != null)
+            {
+                simplifiedPhysicsParentGO.SetActive(true);
+            }
 
             car.body.angularVelocity = Vector3.zero;
             baseAngularDrag = car.body.angularDrag;

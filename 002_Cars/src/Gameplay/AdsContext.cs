@@ -66,7 +66,7 @@ namespace Gameplay
         public static string ContextTypeToStringId(ContextType contextType)
         {
             // For example, CHOOSELEVEL becomes "chooselevel".
-            return contextType.ToString().ToLower();
+            return contextType.ToString().ToLowerInvariant();
         }
 
         public static string StateToStringId(State state)

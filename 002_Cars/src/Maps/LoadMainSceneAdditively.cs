@@ -15,6 +15,7 @@ namespace Maps {
         void Update() {
             if (loadOperation.isDone && onLoaded != null) {
                 onLoaded();
+                onLoaded = null;
             }
         }
     }

@@ -84,8 +84,8 @@ namespace Cars.Camera {
 			// Vertical drag changes x (tilt) and horizontal drag changes y (turn). Pixels divided
 			// by dpi give inches, e.g. 160 px at 160 dpi with speed 10 gives 10 degrees.
 			Vector2 candidateXYRotation = xyRotation +
-				(new Vector2(difference.y / Screen.dpi * config.ySpeed,
-				             difference.x / Screen.dpi * config.xSpeed));
+				(new Vector2(difference.y / Screen.dpi * config.xSpeed,
+				             difference.x / Screen.dpi * config.ySpeed));
 			// This wraps only from above into (-180, 180]; x is then clamped to min..max.
 			if (candidateXYRotation.x > 180) {
 				candidateXYRotation.x -= 360;

@@ -40,6 +40,7 @@ namespace Common.Managers
         private void SetStatsListeners()
         {
             HZBannerAd.SetDisplayListener(HZBannerAdListener);
+            HZInterstitialAd.SetDisplayListener(HZInterstitialAdListener);
             HZIncentivizedAd.SetDisplayListener(HZIncentivizedAdListener);
         }
         

@@ -220,7 +220,7 @@
 	    
 	    private void HZBannerAdListener(string adState, string adTag)
 	    {
-		    if (adState == "error")
+		    if (adState == "error" && showingBanner)
 				    ShowBanner(bannerCallback, lastBannerPosition);
 		    else if(adState == "click")
 				    statsManager.AdClicked();
@@ -233,7 +233,7 @@
 					    bannerCallback(BannerAdCallbackType.LOADED);
 					    break;
 
-				    case "hide":
+				    case "error":
 					    bannerCallback(BannerAdCallbackType.ERROR);
 					    break;
 

@@ -9,6 +9,7 @@ namespace Maps.Elements {
     List<Rigidbody> fallingCarsBodies = new List<Rigidbody>();
 
     void FixedUpdate() {
+      fallingCarsBodies.RemoveAll(body => body == null);
 
       if (fallingCarsBodies.Count > 0) {
         foreach (var body in fallingCarsBodies) {

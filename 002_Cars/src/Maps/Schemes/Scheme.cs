@@ -53,6 +53,7 @@ namespace Maps.Schemes {
             Transform instanceTransform = instanceGO.transform;
             instanceTransform.position += Vector3.up * 100;
             RaycastHit[] groundHits = Physics.RaycastAll(instanceTransform.position, Vector3.down, 100, this.raycastPositionLayerMask.value, QueryTriggerInteraction.Ignore);
+            Array.Sort(groundHits, (a, b) => a.distance.CompareTo(b.distance));
             foreach (RaycastHit hit in groundHits) {
                 if (hit.transform.root != instanceTransform) {
                     instanceTransform.position = hit.point + Vector3.up * 0.01f;

@@ -135,13 +135,15 @@ namespace Maps.Schemes {
                 List<List<InterestingEntity>> entitiesForEachMesh = new List<List<InterestingEntity>>();
                 entitiesForEachMesh.Add(new List<InterestingEntity>());
                 int currentVerticesAmount = 0;
+                // The combined mesh holds the parts' vertices once for each material.
+                int materialsCount = keyValuePair.Key.GetSharedMaterialsArray().Length;
                 while(restToAdd.Count > 0) {
                     InterestingEntity entityToAdd = restToAdd[0];
                     restToAdd.RemoveAt(0);
-                    currentVerticesAmount += entityToAdd.mesh.vertexCount;
+                    currentVerticesAmount += entityToAdd.mesh.vertexCount * materialsCount;
                     if(currentVerticesAmount >= MAX_VERTICES_PER_COMBINED_MESH) {
                         entitiesForEachMesh.Add(new List<InterestingEntity>());
-                        currentVerticesAmount = entityToAdd.mesh.vertexCount;
+                        currentVerticesAmount = entityToAdd.mesh.vertexCount * materialsCount;
                     }
                     entitiesForEachMesh[entitiesForEachMesh.Count - 1].Add(entityToAdd);
                 }
@@ -162,7 +164,16 @@ namespace Maps.Schemes {
                     combinedMeshRenderer.shadowCastingMode = ShadowCastingMode.Off;
                     combinedMeshRenderer.receiveShadows = false;
                     Mesh mesh = new Mesh();
-                    mesh.CombineMeshes(instances, true, true);
+                    // One sub-mesh for each material: the parts' sub-meshes of that material merged.
+                    CombineInstance[] subMeshes = new CombineInstance[materialsCount];
+                    for (int s = 0; s < subMeshes.Length; s++) {
+                        for (int i = 0; i < instances.Length; i++) {
+                            instances[i].subMeshIndex = s;
+                        }
+                        subMeshes[s].mesh = new Mesh();
+                        subMeshes[s].mesh.CombineMeshes(instances, true, true);
+                    }
+                    mesh.CombineMeshes(subMeshes, false, false);
                     combinedMeshFilter.sharedMesh = mesh;
                     combinedMeshGO.isStatic = true;
                 }

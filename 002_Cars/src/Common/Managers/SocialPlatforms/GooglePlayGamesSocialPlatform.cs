@@ -32,10 +32,9 @@ namespace Common.Managers.SocialPlatforms
 			// PlayerCentered with count 1 returns the player's own entry among friends.
 			PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) => {
 				
-				if (data.Valid)
+				if (data.Valid && data.Scores.Length > 0)
 				{
-					// Relies on valid data holding at least one score; invalid data never invokes
-					// the callback.
+					// Invalid data, or a leaderboard with no score yet, never invokes the callback.
 					IScore score = data.Scores[0];
 					callback(score);
 				}
@@ -49,7 +48,7 @@ namespace Common.Managers.SocialPlatforms
 			// player.
 			PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.TopScores, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) => {
 				
-				if (data.Valid)
+				if (data.Valid && data.Scores.Length > 0)
 				{
 					IScore score = data.Scores[0];
 					callback(score);
@@ -63,7 +62,7 @@ namespace Common.Managers.SocialPlatforms
 			// Public collection ranks all players, so this is the overall top score.
 			PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.TopScores, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) => {
 				
-				if (data.Valid)
+				if (data.Valid && data.Scores.Length > 0)
 				{
 					IScore score = data.Scores[0];
 					callback(score);
