@@ -92,7 +92,7 @@ namespace Tests
 				Assert.True(game.Printed("No step of the waterfall could show the REWARDED ad addcoins"));
 				Assert.DoesNotContain("text waitingOverlayGameObject", game.Screen());
 				var steps = (List<IAdWaterfallStep>)typeof(AdWaterfall).GetField("steps", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdWaterfall.@get);
-				steps.Add(new HeyzappAdWaterfallStep(HeyzappAdWaterfallStep.Mode.SHOW_INTERSTITIALS_INSTEAD_OF_REWARDED));
+				steps.Add(new HeyzapAdWaterfallStep(HeyzapAdWaterfallStep.Mode.SHOW_INTERSTITIALS_INSTEAD_OF_REWARDED));
 				NoRewardedAd();
 				Assert.Contains("ad: interstitial show Cars.addcoins", game.Do("click watchAdButton"));
 				Assert.Equal(200, PlayerData.coins);

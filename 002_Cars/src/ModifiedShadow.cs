@@ -10,10 +10,10 @@ public class ModifiedShadow : Shadow
     /// </summary>
     protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
     {
-        int num = verts.Count + (end - start);
+        int neededCapacity = verts.Count + (end - start);
 
-        if (verts.Capacity < num)
-            verts.Capacity = num;
+        if (verts.Capacity < neededCapacity)
+            verts.Capacity = neededCapacity;
 
         for (int i = start; i < end; ++i)
         {
@@ -25,12 +25,12 @@ public class ModifiedShadow : Shadow
             v.y += y;
             uiVertex.position = v;
 
-            Color32 color2 = color;
+            Color32 shadowColor = color;
 
             if (this.useGraphicAlpha)
-                color2.a = (byte)((color2.a * verts[i].color.a) / 255);
+                shadowColor.a = (byte)((shadowColor.a * verts[i].color.a) / 255);
 
-            uiVertex.color = color2;
+            uiVertex.color = shadowColor;
             verts[i] = uiVertex;
         }
     }

@@ -85,9 +85,9 @@ namespace Cars
             // current 5 give 1, while current 22 gives -1, a push backwards.
             var diff = Mathf.Clamp(desiredVelocity - currentSpeed, -1f, 1f);
 
-            var t2 = Time.time - startTime;
+            var elapsedTime = Time.time - startTime;
             // The default curve is flat at 0, so the car drives straight unless a curve is set.
-            var currentVerticalInput = steeringCurve.Evaluate(t2);
+            var currentVerticalInput = steeringCurve.Evaluate(elapsedTime);
             var steeringAngle = GetSteeringAngle(currentVerticalInput);
 
             //simulate direction changing

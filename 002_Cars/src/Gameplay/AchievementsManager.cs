@@ -32,7 +32,7 @@ namespace Gameplay
                 
                 // Only levels with a nonzero time limit count, and fewer than 3 seconds must
                 // remain.
-                if (rules.secondsLeft < 3 && levelConfig.secondsLimit != default(int))
+                if (rules.secondsLeft < 3 && levelConfig.secondsLimit != 0)
                 {
                     this.Achieve (AchievementsIdentifiers.AchievementType.LAST_SECOND_SUCCESS);
                 }
@@ -93,8 +93,8 @@ namespace Gameplay
         
         private void Achieve(AchievementsIdentifiers.AchievementType type)
         {
-            string achi = AchievementsIdentifiers.AchievementIdForType (type);
-            this.socialPlatformManager.social.ReportProgress (achi, 100);
+            string achievementId = AchievementsIdentifiers.AchievementIdForType (type);
+            this.socialPlatformManager.social.ReportProgress (achievementId, 100);
         }
     }
 }

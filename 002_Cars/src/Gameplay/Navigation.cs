@@ -72,7 +72,7 @@ namespace Gameplay {
       TargetPlaceController next = places.Find(place => !place.targetPlaceApplied);
       currentPlaces = next == null ? new List<TargetPlaceController>() : places.FindAll(place => place.targetPlaceOrder == next.targetPlaceOrder);
       foreach (TargetPlaceController place in places) {
-        place.SetVibible(currentPlaces.Contains(place));
+        place.SetVisible(currentPlaces.Contains(place));
       }
     }
 

@@ -133,15 +133,15 @@ namespace Gameplay {
 
     void UpdateArrow(Maps.Elements.TargetPlaceController nearestPlace) {
       var fromTo = new Vector2(nearestPlace.transform.position.x - playerCar.transform.position.x, nearestPlace.transform.position.z - playerCar.transform.position.z);
-      var angle1 = Mathf.Atan2(fromTo.y, fromTo.x) * Mathf.Rad2Deg;
+      var targetAngle = Mathf.Atan2(fromTo.y, fromTo.x) * Mathf.Rad2Deg;
 
       var carForward = new Vector2(playerCar.transform.forward.x, playerCar.transform.forward.z);
-      var angle2 = Mathf.Atan2(carForward.y, carForward.x) * Mathf.Rad2Deg;
+      var carAngle = Mathf.Atan2(carForward.y, carForward.x) * Mathf.Rad2Deg;
       
       var cameraForward = new Vector2(Camera.main.transform.forward.x, Camera.main.transform.forward.z);
-      var angle3 = Mathf.Atan2(cameraForward.y, cameraForward.x) * Mathf.Rad2Deg;
+      var cameraAngle = Mathf.Atan2(cameraForward.y, cameraForward.x) * Mathf.Rad2Deg;
 
-      var angle = Mathf.DeltaAngle(angle2, angle1) - Mathf.DeltaAngle(angle2, angle3);
+      var angle = Mathf.DeltaAngle(carAngle, targetAngle) - Mathf.DeltaAngle(carAngle, cameraAngle);
 
       connector.SetArrowAngle(angle);
       connector.SetArrowDistance(fromTo.magnitude);

@@ -91,16 +91,16 @@ namespace States
                             text.text = string.Empty;
                         }
 
-                        Transform transform = text.transform.parent.FindChild("AdIcon");
-                        if (transform != null)
+                        Transform adIcon = text.transform.parent.FindChild("AdIcon");
+                        if (adIcon != null)
                         {
                             if (!config.showAdLevel)
                             {
-                                transform.gameObject.SetActive(false);
+                                adIcon.gameObject.SetActive(false);
                             }
                             else
                             {
-                                transform.gameObject.SetActive(true);
+                                adIcon.gameObject.SetActive(true);
                             }
                         }
                     }
@@ -115,10 +115,10 @@ namespace States
 
                     if (state == Maps.LevelsManager.LevelState.FINISHED)
                     {
-                        int starts = manager.GetStarsForLevel(config.levelNo);
+                        int stars = manager.GetStarsForLevel(config.levelNo);
                         Transform starsGroup = child.FindChildRecursively("StarsGroup");
 
-                        for (int j = 0; j < starts; j++)
+                        for (int j = 0; j < stars; j++)
                         {
                             starsGroup.GetChild(j).GetChild(0).gameObject.SetActive(true);
                         }

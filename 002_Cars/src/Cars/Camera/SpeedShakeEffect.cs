@@ -24,8 +24,8 @@ namespace Cars.Camera {
 			if (kmh > config.minSpeedToApplyShakes) {
 				if (controller.speedShakeRotationEffect.HasEnded()) {
 					// we need to apply shake
-					float af = (kmh - config.minSpeedToApplyShakes) / (config.maxSpeedToApplyShakes - config.minSpeedToApplyShakes);
-					Quaternion q = Quaternion.Lerp(Quaternion.identity, UnityEngine.Random.rotationUniform, af * MAX_SHAKE_FACTOR);
+					float speedFactor = (kmh - config.minSpeedToApplyShakes) / (config.maxSpeedToApplyShakes - config.minSpeedToApplyShakes);
+					Quaternion q = Quaternion.Lerp(Quaternion.identity, UnityEngine.Random.rotationUniform, speedFactor * MAX_SHAKE_FACTOR);
 					controller.speedShakeRotationEffect.StartLerpFromLastTargetTo(q);
 				}
 			} else {

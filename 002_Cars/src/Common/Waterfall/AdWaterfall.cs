@@ -11,7 +11,7 @@ namespace Common.Waterfall
 	{
 		private readonly List<IAdWaterfallStep> steps = new List<IAdWaterfallStep>
 		{
-			new HeyzappAdWaterfallStep()
+			new HeyzapAdWaterfallStep()
 		};
 
 		public void ShowBanner(string adTag, OnShowAdFailed onShowAdFailed = null)

@@ -36,7 +36,7 @@ namespace Maps.Elements {
     }
 
     void FixedUpdate() {
-      float distance = (Vector3.Distance(transform.position, Camera.main.transform.position));
+      float distance = Vector3.Distance(transform.position, Camera.main.transform.position);
       spawningEnabled = distance < DISTANCE_TO_ENABLE_SPAWN;
 
       if (spawningEnabled && spawnedCount < maxSpawns && Time.time > nextSpawnTime) {
@@ -75,22 +75,21 @@ namespace Maps.Elements {
     }
 
     void DisposeAppropriateCars() {
-      for (int f = 0; f < spawnedCars.Count;) {
-        if (spawnedCars[f] == null)
-          spawnedCars.RemoveAt(f);
-        else if (ShouldBeDisposed(spawnedCars[f])) {
-          GameObject.Destroy(spawnedCars[f].gameObject);
-          spawnedCars.RemoveAt(f);
+      for (int i = 0; i < spawnedCars.Count;) {
+        if (spawnedCars[i] == null)
+          spawnedCars.RemoveAt(i);
+        else if (ShouldBeDisposed(spawnedCars[i])) {
+          GameObject.Destroy(spawnedCars[i].gameObject);
+          spawnedCars.RemoveAt(i);
         } else {
-          f++;
+          i++;
         }
       }
     }
 
     bool ShouldBeDisposed(Car car) {
       var minDamagesToDisposeIfNotVisible = startingDamages + MIN_DAMAGES_TO_DESTROY_IF_NOT_VISIBLE;
-      var ret = car.damages.wholeCarPercentageDamages > minDamagesToDisposeIfNotVisible && !car.mainRenderer.isVisible;
-      return ret;
+      return car.damages.wholeCarPercentageDamages > minDamagesToDisposeIfNotVisible && !car.mainRenderer.isVisible;
     }
   }
 }

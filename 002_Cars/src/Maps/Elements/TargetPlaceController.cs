@@ -46,7 +46,7 @@ namespace Maps.Elements
 		public bool targetPlaceApplied { get; private set; }
 		public Car player { get; private set; }
 
-		public void SetVibible(bool visible)
+		public void SetVisible(bool visible)
 		{
 			this.visible = visible;
 			pulsingParticleSystem.gameObject.SetActive(visible);

@@ -8,6 +8,6 @@ namespace Com.Google.Android.Gms.Common.Api
 		/// <summary>
 		/// R is constrained to Result, so getStatus is always available here.
 		/// </summary>
-		void onResult(R arg_Result_1);
+		void onResult(R result);
 	}
 }

@@ -6,7 +6,7 @@ namespace Common.Waterfall
     /// Adapts the Heyzap manager to the ad waterfall. Only FAILED or ERROR outcomes reach
     /// onShowAdFailed; other callbacks are dropped unless a branch handles them.
     /// </summary>
-    public class HeyzappAdWaterfallStep : IAdWaterfallStep
+    public class HeyzapAdWaterfallStep : IAdWaterfallStep
     {
         public enum Mode
         {
@@ -21,7 +21,7 @@ namespace Common.Waterfall
         private HeyzapManagerV2 heyzapManager => Manager.Get<HeyzapManagerV2>();
         private Mode mode;
 
-        public HeyzappAdWaterfallStep(Mode mode = Mode.DEFAULT)
+        public HeyzapAdWaterfallStep(Mode mode = Mode.DEFAULT)
         {
             this.mode = mode;
         }
