@@ -91,7 +91,7 @@ namespace Tests
 				Assert.Equal(150, PlayerData.coins);
 				Assert.True(game.Printed("No step of the waterfall could show the REWARDED ad addcoins"));
 				Assert.DoesNotContain("text waitingOverlayGameObject", game.Screen());
-				var steps = (List<IAdWaterfallStep>)typeof(AdWaterfall).GetField("steps", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdWaterfall.@get);
+				var steps = (List<IAdWaterfallStep>)typeof(AdWaterfall).GetField("steps", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdWaterfall.get);
 				steps.Add(new HeyzapAdWaterfallStep(HeyzapAdWaterfallStep.Mode.SHOW_INTERSTITIALS_INSTEAD_OF_REWARDED));
 				NoRewardedAd();
 				Assert.Contains("ad: interstitial show Cars.addcoins", game.Do("click watchAdButton"));

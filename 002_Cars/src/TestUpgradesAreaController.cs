@@ -87,7 +87,7 @@ public class TestUpgradesAreaController : MonoBehaviour
     float RoundToPart(float factor, int parts)
     {
         // Mathf.RoundToInt rounds halves to even, so 3.5 becomes 4 but 2.5 becomes 2.
-        return (float)Mathf.RoundToInt(factor * parts) / (float)parts;
+        return Mathf.RoundToInt(factor * parts) / (float)parts;
     }
 
     void OnClickApplyButton()

@@ -124,7 +124,7 @@ namespace Cars
 
         ParticleSystem SpawnAndConfigure()
         {
-            var child = (GameObject)Instantiate(skeletonConfig.skidmarkPrefab);
+            var child = Instantiate(skeletonConfig.skidmarkPrefab);
             return child.GetComponent<ParticleSystem>();
         }
 

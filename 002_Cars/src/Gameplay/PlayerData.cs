@@ -6,8 +6,7 @@ namespace Gameplay {
 		static string steeringModeKey = "player.steering.mode";
 		public static SteeringMode steeringMode {
 			get {
-				int i = PlayerPrefs.GetInt(steeringModeKey, (int)SteeringMode.WHEEL);
-				return (SteeringMode)i;
+				return (SteeringMode)PlayerPrefs.GetInt(steeringModeKey, (int)SteeringMode.WHEEL);
 			}
 			set {
 				PlayerPrefs.SetInt(steeringModeKey, (int)value);
@@ -17,8 +16,7 @@ namespace Gameplay {
 		static string coinsKey = "player.coins";
 		public static int coins {
 			get {
-				int c = PlayerPrefs.GetInt(coinsKey, 100);
-				return c;
+				return PlayerPrefs.GetInt(coinsKey, 100);
 			}
 			set {
 				PlayerPrefs.SetInt(coinsKey, value);

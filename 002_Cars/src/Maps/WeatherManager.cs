@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Maps
 {
-    public class WeatherManager : global::Common.Managers.Manager
+    public class WeatherManager : Manager
     {
         const float NIGHT_PROBABILITY = 0.4f;
         public Light globalDirectionalLight;

@@ -39,7 +39,7 @@ namespace States
 		{
 			connector.waitingOverlayGameObject.SetActive(true);
 
-			AdWaterfall.@get.ShowRewardedAd("addcoins", (bool watchedAdTillTheEnd) =>
+			AdWaterfall.get.ShowRewardedAd("addcoins", (bool watchedAdTillTheEnd) =>
 			{
 				connector.waitingOverlayGameObject.SetActive(false);
 

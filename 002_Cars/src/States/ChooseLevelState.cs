@@ -58,7 +58,7 @@ namespace States
 
 			// A player who leaves the ad early stays here; when no ad can be shown at all the
 			// level opens anyway.
-			AdWaterfall.@get.ShowRewardedAd(AdsContext.StateToStringId(this), (bool watchedAdTillTheEnd) =>
+			AdWaterfall.get.ShowRewardedAd(AdsContext.StateToStringId(this), (bool watchedAdTillTheEnd) =>
 			{
 				connector.waitingOverlayGameObject.SetActive(false);
 

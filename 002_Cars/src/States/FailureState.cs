@@ -38,15 +38,15 @@ namespace States {
 		public override void StartState(StartParameter parameter) {
 			base.StartState(parameter);
 			startParameter = parameter as FailureStateStartParameter;
-			connector.onRestartButtonClicked = new FailureStateConnector.OnClick(this.OnRestart);
-			connector.onBuyButtonClicked = new FailureStateConnector.OnClick(this.OnBuy);
+			connector.onRestartButtonClicked = OnRestart;
+			connector.onBuyButtonClicked = OnBuy;
 			
 			bool isSkippable = Manager.Get<LevelsManager>().IsChoosenLevelSkippable();
 			if (!isSkippable) {
 				connector.skipGameObject.SetActive(false);
 			} else {
 				connector.skipGameObject.SetActive(true);
-				connector.onSkipButtonClicked = new FailureStateConnector.OnClick(this.OnSkip);
+				connector.onSkipButtonClicked = OnSkip;
 				
 			}
 			

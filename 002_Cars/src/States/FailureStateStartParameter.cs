@@ -9,7 +9,7 @@ using Common.Managers.States;
 
 namespace States
 {
-	public class FailureStateStartParameter : global::Common.Managers.States.StartParameter
+	public class FailureStateStartParameter : StartParameter
 	{
 		public Rules rules;
 		public Car playerCar;

@@ -61,7 +61,7 @@ namespace States {
 			
 			achievementsManager = Manager.Get<AchievementsManager>();
 			
-			connector.onPauseButtonClicked = new GameplayStateConnector.OnButtonClicked(OnPause);
+			connector.onPauseButtonClicked = OnPause;
 			
 			achievementsManager.NotifyNewSession();
 			

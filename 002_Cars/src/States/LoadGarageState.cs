@@ -36,7 +36,7 @@ namespace States
 			base.StartState(parameter);
 
 			startParameter = parameter as LoadGarageStateStartParameter;
-			Singleton<RuntimeLevelLoader>.@get.DestroyPreviouslyLoadedLevel();
+			Singleton<RuntimeLevelLoader>.get.DestroyPreviouslyLoadedLevel();
 		}
 
 		public override void UpdateState()

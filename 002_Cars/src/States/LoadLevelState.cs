@@ -26,7 +26,7 @@ namespace States
 		{
 			base.StartState(parameter);
 
-			Singleton<RuntimeLevelLoader>.@get.DestroyPreviouslyLoadedLevel();
+			Singleton<RuntimeLevelLoader>.get.DestroyPreviouslyLoadedLevel();
 			startFrame = Time.frameCount;
 		}
 
@@ -43,7 +43,7 @@ namespace States
 
 			var stateMachine = Manager.Get<StateMachineManager>();
 
-			if (Singleton<RuntimeLevelLoader>.@get.LoadCurrentLevel())
+			if (Singleton<RuntimeLevelLoader>.get.LoadCurrentLevel())
 			{
 				stateMachine.SetState<GameplayState>(new GameplayStateStartParameter());
 			}

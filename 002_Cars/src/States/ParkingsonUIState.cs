@@ -17,7 +17,7 @@ namespace States
 	{
 		// --- Abstract Part
 
-		protected virtual bool hasBackground { get { return !Singleton<RuntimeLevelLoader>.@get.anyLevelLoaded; } }
+		protected virtual bool hasBackground { get { return !Singleton<RuntimeLevelLoader>.get.anyLevelLoaded; } }
 
 		protected virtual bool hasBackgroundOverlay { get { return true; } }
 
@@ -47,11 +47,11 @@ namespace States
 			// does not carry it over.
 			if(Manager.Get<ModelManager>().HasToShowGlobalBanner())
 			{
-				AdWaterfall.@get.ShowBanner("banner");
+				AdWaterfall.get.ShowBanner("banner");
 			}
 			else
 			{
-				AdWaterfall.@get.HideBanner();
+				AdWaterfall.get.HideBanner();
 			}
 
 			if(playSoundOnStart)

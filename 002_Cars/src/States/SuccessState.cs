@@ -147,7 +147,7 @@ namespace States
 
 		void DestroyPlayer()
 		{
-			UnityEngine.Object.Destroy((startParameter.playerCar.transform.root.gameObject));
+			UnityEngine.Object.Destroy(startParameter.playerCar.transform.root.gameObject);
 		}
 		
 		private void OnNextLevel()

@@ -18,7 +18,7 @@ namespace Cars.Damages
 		/// </summary>
 		public ParticleSystem Spawn(Transform parent)
 		{
-			var child = (GameObject)UnityEngine.Object.Instantiate(particlesPrefab.gameObject);
+			var child = UnityEngine.Object.Instantiate(particlesPrefab.gameObject);
 			child.transform.SetParent(parent.transform, false);
 			return child.GetComponent<ParticleSystem>();
 		}

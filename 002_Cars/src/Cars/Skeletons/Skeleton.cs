@@ -25,7 +25,7 @@ namespace Cars.Skeletons {
         public void Prepare(params PrepareStrategy[] strategies) {
             Car car = GetComponentInChildren<Car>();
             PutVisualisation(car);
-            car.skeletonConfig = CarCommonConfigLoader.@get.GetConfig(commonConfigName);
+            car.skeletonConfig = CarCommonConfigLoader.get.GetConfig(commonConfigName);
 
             car.playerInput.enabled = false;
             car.carCamera.enabled = false;

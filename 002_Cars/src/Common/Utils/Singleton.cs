@@ -7,7 +7,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 {
 	private static T instance;
 
-	public static T @get
+	public static T get
 	{
 		get
 		{

@@ -28,7 +28,6 @@ namespace Common.Managers.SocialPlatforms
 		
 		public override void LoadPlayerScore(string rankingId, OnScoreLoaded onPlayerScoreLoaded)
 		{
-			OnScoreLoaded callback = onPlayerScoreLoaded;
 			// PlayerCentered with count 1 returns the player's own entry among friends.
 			PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) => {
 				
@@ -36,14 +35,13 @@ namespace Common.Managers.SocialPlatforms
 				{
 					// Invalid data, or a leaderboard with no score yet, never invokes the callback.
 					IScore score = data.Scores[0];
-					callback(score);
+					onPlayerScoreLoaded(score);
 				}
 			});
 		}
 		
 		public override void LoadBestFriendScore(string rankingId, OnScoreLoaded onBestFriendScoreLoaded)
 		{
-			OnScoreLoaded callback = onBestFriendScoreLoaded;
 			// TopScores in the Social collection gives the best friend entry, which can be the
 			// player.
 			PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.TopScores, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) => {
@@ -51,21 +49,20 @@ namespace Common.Managers.SocialPlatforms
 				if (data.Valid && data.Scores.Length > 0)
 				{
 					IScore score = data.Scores[0];
-					callback(score);
+					onBestFriendScoreLoaded(score);
 				}
 			});
 		}
 		
 		public override void LoadBestScore(string rankingId, OnScoreLoaded onBestScoreLoaded)
 		{
-			OnScoreLoaded callback = onBestScoreLoaded;
 			// Public collection ranks all players, so this is the overall top score.
 			PlayGamesPlatform.Instance.LoadScores(rankingId, LeaderboardStart.TopScores, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) => {
 				
 				if (data.Valid && data.Scores.Length > 0)
 				{
 					IScore score = data.Scores[0];
-					callback(score);
+					onBestScoreLoaded(score);
 				}
 			});
 		}
