@@ -2,8 +2,7 @@ using UnityEngine;
 using Maps;
 
 /// <summary>
-/// Minelix is used as it stands. This object loads the main scene additively, prepares the test
-/// level, then removes itself.
+/// Loads the main scene additively, prepares the test level, then removes itself.
 /// </summary>
 public class StartTestGameForMinelix : MonoBehaviour
 {

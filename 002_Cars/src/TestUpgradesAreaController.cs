@@ -63,25 +63,25 @@ public class TestUpgradesAreaController : MonoBehaviour
         // becomes round(3.5) = 4, giving 4/7. Assigning value fires this listener again, but the
         // second pass yields the same value and stops.
         speedSlider.value = RoundToPart(speedSlider.value, 7);
-        speedText.text = "SPEED " + (int) (speedSlider.value * 7);
+        speedText.text = "SPEED " + (int) (speedSlider.value * UpgradesConfig.MAX_LEVEL);
     }
     
     void ControlabilityChanged(float value)
     {
         controlabilitySlider.value = RoundToPart(controlabilitySlider.value, 7);
-        controlabilityText.text = "CONTROLABILITY " + (int) (controlabilitySlider.value * 7);
+        controlabilityText.text = "CONTROLABILITY " + (int) (controlabilitySlider.value * UpgradesConfig.MAX_LEVEL);
     }
     
     void HandlingChanged(float value)
     {
         handlingSlider.value = RoundToPart(handlingSlider.value, 7);
-        handlingText.text = "HANDLING " + (int) (handlingSlider.value * 7);
+        handlingText.text = "HANDLING " + (int) (handlingSlider.value * UpgradesConfig.MAX_LEVEL);
     }
     
     void DurabilityChanged(float value)
     {
         durabilitySlider.value = RoundToPart(durabilitySlider.value, 7);
-        durabilityText.text = "DURABILITY " + (int) (durabilitySlider.value * 7);
+        durabilityText.text = "DURABILITY " + (int) (durabilitySlider.value * UpgradesConfig.MAX_LEVEL);
     }
 
     float RoundToPart(float factor, int parts)
@@ -99,10 +99,10 @@ public class TestUpgradesAreaController : MonoBehaviour
         upgrades.visualControlability = levelVisual;
         upgrades.visualDurability = levelVisual;
         upgrades.visualBrakes = levelVisual;
-        upgrades.speed = (int)(speedSlider.value * 7);
-        upgrades.controlability = (int)(controlabilitySlider.value * 7);
-        upgrades.brakes = (int)(handlingSlider.value * 7);
-        upgrades.durability = (int)(durabilitySlider.value * 7);
+        upgrades.speed = (int)(speedSlider.value * UpgradesConfig.MAX_LEVEL);
+        upgrades.controlability = (int)(controlabilitySlider.value * UpgradesConfig.MAX_LEVEL);
+        upgrades.brakes = (int)(handlingSlider.value * UpgradesConfig.MAX_LEVEL);
+        upgrades.durability = (int)(durabilitySlider.value * UpgradesConfig.MAX_LEVEL);
         
         // Starting damage always comes from the currently chosen level, not from the panel.
         carSkeleton.Prepare(new PreparePlayerCar(true, true, (CarWheels.AccelerationType) throttleDropdown.value),

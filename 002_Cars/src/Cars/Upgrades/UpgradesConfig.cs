@@ -6,18 +6,17 @@ namespace Cars.Upgrades
     public class UpgradesConfig
     {
         /// <summary>
-        /// This is a float so that level / MAX_LEVEL divides in floating point. It must match the
-        /// Range maximum of 7.
+        /// This is a float so that level / MAX_LEVEL divides in floating point.
         /// </summary>
         public const float MAX_LEVEL = 7;
 
-        [Range(0, 7)]
+        [Range(0, MAX_LEVEL)]
         public int brakes;
-        [Range(0, 7)]
+        [Range(0, MAX_LEVEL)]
         public int controlability;
-        [Range(0, 7)]
+        [Range(0, MAX_LEVEL)]
         public int durability;
-        [Range(0, 7)]
+        [Range(0, MAX_LEVEL)]
         public int speed;
 
         /// <summary>
