@@ -73,9 +73,6 @@ namespace Gameplay {
       if (fakeRestartedAtLeastOnce)
         return 1;
 
-      if (levelConfig.secondsLimit == 0 && star3BumpsLeftToDestroy > -1)
-        return 3;
-
       if (star3BumpsLeftToDestroy > -1)
         return 3;
 
